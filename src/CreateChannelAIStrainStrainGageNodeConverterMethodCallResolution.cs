@@ -1,7 +1,6 @@
 using NationalInstruments;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.DAQmx.SourceModel;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.Design;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Envoys;
 using NationalInstruments.Core;

@@ -1,6 +1,5 @@
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.Design;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Envoys;
 using NationalInstruments.Core;

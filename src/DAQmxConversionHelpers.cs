@@ -27,6 +27,12 @@ namespace NationalInstruments.DAQmx.Conversion
         /// IsDaqChannelType and IsDaqTaskType.
         /// </summary>
         private const string LegacyUdrNamespace = "NIDAQ";
+
+        /// <summary>
+        /// Number of terminal slots of a legacy DAQmx node: the size of the hotspot table below.
+        /// </summary>
+        public const int DAQmxTerminalCount = 16;
+
         /// <summary>
         /// Maps a legacy terminal hotspot position to its terminal index. Lookups need an exact
         /// point match, so a hotspot offset by one unit is not found.
@@ -80,7 +86,7 @@ namespace NationalInstruments.DAQmx.Conversion
         /// <summary>
         /// Checks if data type is DAQmx channel type.
         /// </summary>
-        public static bool IsDaqChannelType(BaseType type)
+        public static bool IsDaqChannelType(this BaseType type)
         {
             // Any type that is not a user-defined tag refnum is rejected before its qualified name
             // is compared.
@@ -92,7 +98,7 @@ namespace NationalInstruments.DAQmx.Conversion
         /// <summary>
         /// Checks if data type is DAQmx task type.
         /// </summary>
-        public static bool IsDaqTaskType(BaseType type)
+        public static bool IsDaqTaskType(this BaseType type)
         {
             if (!(type is UserDefinedTagRefnumType udtType))
                 return false;
@@ -253,5 +259,15 @@ namespace NationalInstruments.DAQmx.Conversion
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// GetTerminalIndex in its extension form (point.GetTerminalIndex()). It can't be the helper
+    /// itself: files that import DAQmxConversionHelpers with "using static" call it unqualified,
+    /// which an extension method doesn't allow.
+    /// </summary>
+    internal static class SMPointTerminalIndexExtensions
+    {
+        public static int GetTerminalIndex(this SMPoint point) => DAQmxConversionHelpers.GetTerminalIndex(point);
     }
 }

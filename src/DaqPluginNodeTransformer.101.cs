@@ -8,7 +8,6 @@ using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Types;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.ConversionUtilities;
 using NationalInstruments.Dfir;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;

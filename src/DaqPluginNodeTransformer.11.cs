@@ -1,4 +1,3 @@
-extern alias DASGVITypeInfo;
 
 using System;
 using System.Collections.Generic;
@@ -10,18 +9,14 @@ using System.Collections.Immutable;
 using NationalInstruments.VI;
 
 using NationalInstruments.SourceModel;
-using NationalInstruments.SourceModel.IO;
-using NationalInstruments.SourceModel.Persistence;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Conversion.Classic.Converters;
 
 using NationalInstruments.Core;
 
-using DASGVITypeInfo::NationalInstruments.DAS.GVITypeInfo.GviFiles;
 
 using NationalInstruments.MocCommon.SourceModel;
 
-using CreateConfigRefnumType = NationalInstruments.VI.Internal.VIChildrenTypes.NI_LVConfig_libConstants_LVConfigObjectEnum;
 
 
 namespace NationalInstruments.DAQmx.Conversion

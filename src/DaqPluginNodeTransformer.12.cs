@@ -3,7 +3,7 @@ using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using NationalInstruments.Tools;
+using Terminal = NationalInstruments.SourceModel.Terminal;
 using System;
 using System.Collections.Generic;
 using System.Linq;

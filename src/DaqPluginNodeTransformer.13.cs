@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using NationalInstruments.Core;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.Model;
-using NationalInstruments.Conversion.Common.Classic.Converters.Model;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 

@@ -1,12 +1,8 @@
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.Heap.DataFlow;
-using NationalInstruments.Conversion.Classic.Heap.ErrorHandling;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.Conversion.Properties;
 using NationalInstruments.SourceModel;
 using NationalInstruments.VI;
-using NationalInstruments.Wiring;
 using NationalInstruments.MocCommon;
 using NationalInstruments.MocCommon.SourceModel;
 using System;

@@ -7,9 +7,8 @@ using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.PlatformFramework;
 using NationalInstruments.SourceModel;
-using NationalInstruments.VI.SourceModel.Objects;
+using Terminal = NationalInstruments.SourceModel.Terminal;
 using NationalInstruments.VI;
 
 namespace NationalInstruments.DAQmx.Conversion

@@ -5,10 +5,8 @@ using NationalInstruments.Conversion.Classic;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.SourceModel;
 using NationalInstruments.Linking;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.Shared.Project.SourceModel.Internal;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.DAQmx.Conversion

@@ -7,7 +7,6 @@ using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using NationalInstruments.Conversion.Classic.Converters.SignalNames;
 using NationalInstruments.Core;
 using System.Threading.Tasks;
 

@@ -5,15 +5,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using NationalInstruments.Core;
 using NationalInstruments.Conversion;
-using NationalInstruments.Conversion.Classic.Classic;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.ClassicToHeap;
-using NationalInstruments.Conversion.Classic.Logging;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.SourceModel.Persistence;
 using NationalInstruments.SourceModel;
-using NationalInstruments.Compiler;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

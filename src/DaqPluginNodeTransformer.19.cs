@@ -1,42 +1,20 @@
 #pragma warning disable 1591
 
 #region usings
-using NationalInstruments.Conversion.Classic.Build;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.DataflowConverter;
-using NationalInstruments.DataflowConverter.ConvertedObjects;
-using NationalInstruments.DataflowConverter.ConvertedObjects.Modern;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.SourceModel;
 using NationalInstruments.Conversion;
-using NationalInstruments.Conversion.Replace;
 using System.ComponentModel.Composition;
-using NationalInstruments.SourceModel.Persistence;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.Compiler.ConstantPropagator;
 using System.Threading.Tasks;
-using NationalInstruments.ConfigurationModel;
 using NationalInstruments.MocCommon;
-using NationalInstruments.Conversion.Classic.Replace;
-using NationalInstruments.Conversion.Classic.Converters.MergedSignalNodes;
-using NationalInstruments.Conversion.Shared;
-using ClassicLabVIEWType = NationalInstruments.Conversion.Classic.Types.LabVIEWType;
-using ClassicPrimitiveLabVIEWType = NationalInstruments.Conversion.Classic.Types.PrimitiveLabVIEWType;
-using ClassicArrayLabVIEWType = NationalInstruments.Conversion.Classic.Types.ArrayLabVIEWType;
-using ClassicClusterLabVIEWType = NationalInstruments.Conversion.Classic.Types.ClusterLabVIEWType;
-using ClassicEnumLabVIEWType = NationalInstruments.Conversion.Classic.Types.EnumLabVIEWType;
-using InputControl = NationalInstruments.Conversion.Classic.Heap.Inputs.InputControl;
-using NationalInstruments.Compiler;
 using Taskl = System.Threading.Tasks;
-using NationalInstruments.InstrumentFramework.DAQmx.Plugin;
-using NationalInstruments.Conversion.Shared.Types;
 using System.Drawing.Imaging;
-using NationalInstruments.Core.ComponentModel;
-using NationalInstruments.Core.Fetchers;
 #endregion
 
 namespace NationalInstruments.DAQmx.Conversion

@@ -1,8 +1,6 @@
-using NationalInstruments.Compiler;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.Plugin.VirtualInstrument.SourceModel;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using System;

@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using NationalInstruments.Common.Primitives;
-using NationalInstruments.Conversion.Classic.BuiltInConverters.MethodCallChain;
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.Conversion.Classic.Converters.MethodCallChain;
 using System.ComponentModel.Composition;
-using NationalInstruments.Conversion.Classic.Converters.Framework;
-using NationalInstruments.VI.ObjectModel;
-using NationalInstruments.Compiler;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

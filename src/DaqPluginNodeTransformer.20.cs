@@ -1,7 +1,6 @@
 using NationalInstruments.Conversion;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.DAQmx.Plugin.Design;
 using System.ComponentModel.Composition;
 using NationalInstruments.SourceModel;
 using System.Linq;

@@ -5,11 +5,9 @@ namespace NationalInstruments.DAQmx.Conversion
     using NationalInstruments.Conversion.Classic.Converters;
     using NationalInstruments.Conversion.Classic.Heap;
     using NationalInstruments.Core;
-    using NationalInstruments.Compiler.SourceModel.Creators;
     using NationalInstruments.MocCommon.SourceModel;
     using NationalInstruments.SourceModel;
     using NationalInstruments.Conversion.Classic;
-    using Cre = NationalInstruments.Compiler.SourceModel.Creators;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel.Composition;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using NationalInstruments.Core;
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.Conversion.Classic.Translation;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.VI.SourceModel;

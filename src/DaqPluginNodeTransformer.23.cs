@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.SourceModel;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.MidLevelObjects;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using System.ComponentModel.Composition;

@@ -6,6 +6,7 @@ using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
+using Terminal = NationalInstruments.SourceModel.Terminal;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

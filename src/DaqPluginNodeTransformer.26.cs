@@ -1,11 +1,7 @@
 using NationalInstruments.Conversion;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Diagnostics;
-using NationalInstruments.Conversion.Classic.Converters.DynamicMethodCallResolutions;
-using NationalInstruments.Conversion.Diagnostics.Extensions;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.Conversion.Diagnostics;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using System;

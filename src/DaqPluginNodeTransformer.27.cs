@@ -6,7 +6,6 @@ using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.SourceModel;
-using NationalInstruments.InstrumentFramework.Conversion;
 using NationalInstruments.MocCommon.SourceModel;
 
 namespace NationalInstruments.DAQmx.Conversion

@@ -7,7 +7,6 @@ namespace NationalInstruments.DAQmx.Conversion
     using NationalInstruments.Core;
     using NationalInstruments.MocCommon.SourceModel;
     using NationalInstruments.SourceModel;
-    using NationalInstruments.SourceModel.Conversion;
     using NationalInstruments.VI.SourceModel;
     using System;
     using System.Collections.Generic;

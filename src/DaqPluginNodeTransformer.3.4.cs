@@ -3,14 +3,10 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.MocCommon.Classic.Converters;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.CompatibilityPlugins.Core;
-using NationalInstruments.DAQmx.Plugin.Core.CompatibilityPlugins.VariableSearchers;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.Converters.VI;
 using NationalInstruments.Conversion.Classic;
 using NationalInstruments.Composition;
 

@@ -3,20 +3,13 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
-using NationalInstruments.Compiler;
 using NationalInstruments.Core;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.MocCommon;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.SourceModel.EnvoyModel;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SourceModel.EnvoyModel;
 using NationalInstruments.VI.SourceModel;
-using NationalInstruments.Vi.SourceModel.Internal;
-using NationalInstruments.PlatformFramework;
-using NI.Data.Configuration;
-using NativeFunctionTypeHandle = NationalInstruments.Compiler.InvokeNode.NativeFunctionTypeHandle;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

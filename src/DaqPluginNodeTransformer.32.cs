@@ -1,6 +1,3 @@
-using Instrument.UserContent.Plugin.DAQmxConvertToGVI.Compiler;
-using Instrument.UserContent.Plugin.DAQmxConvertToGVI.Compiler.Surface;
-using Instrument.UserContent.Plugin.DAQmxConvertToGVI.Heap;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.MocCommon.SourceModel;
@@ -10,9 +7,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
-using NationalInstruments.DAQmx.Plugin;
-using NationalInstruments.DAQmx.Plugin.Heap;
-using NationalInstruments.DAQmx.Plugin.SourceModel;
 
 
 namespace NationalInstruments.DAQmx.Conversion

@@ -1,4 +1,3 @@
-using NationalInstruments.Conversion.Classic.Graph;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
@@ -6,7 +5,6 @@ using NationalInstruments.SourceModel;
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.SourceModel.Persistence;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

@@ -9,10 +9,9 @@ using NationalInstruments.Conversion.Classic;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.Internal;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SourceModel.Persistence;
+using Terminal = NationalInstruments.SourceModel.Terminal;
 using NationalInstruments.VI.SourceModel;
 namespace NationalInstruments.DAQmx.Conversion
 {

@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
-using NationalInstruments.Compiler;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Core;
-using NationalInstruments.Design;
 using NationalInstruments.MocCommon;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.VI;
-using NationalInstruments.VI.Model;
 using NationalInstruments.VI.SourceModel;
-using NationalInstruments.VI.SourceModel.Members;
 using NationalInstruments.Conversion.Classic.Heap;
 
 namespace NationalInstruments.DAQmx.Conversion

@@ -9,22 +9,11 @@ namespace NationalInstruments.DAQmx.Conversion
     using NationalInstruments.Conversion;
     using NationalInstruments.Conversion.Classic.Converters;
     using NationalInstruments.Conversion.Classic.Heap;
-    using NationalInstruments.Conversion.Classic.Heap.Builder.ScriptingNodeDefinition;
-    using NationalInstruments.DataTypes.DataObjects;
     using NationalInstruments.Linking;
     using NationalInstruments.SourceModel;
-    using NationalInstruments.SourceModel.Sca;
     using NationalInstruments.MocCommon.SourceModel;
-    using NationalInstruments.VI.SourceModel.Conversion;
-    using NationalInstruments.PlatformFramework;
-    using NationalInstruments.DAQmx.Plugin.Core;
-    using NationalInstruments.DAQmx.SourceModel;
     using System.ComponentModel.Composition;
-    using NationalInstruments.Compiler.Conversion;
-    using TimingType = DataTypes.Instrumentation.Timing.TimingType;
     using NationalInstruments.MocCommon;
-    using DataTypes.DataConstraints.Specialized.DAQmx;
-    using DataTypes.DataConstraints;
 
     public partial class DaqPluginNodeTransformer : StandardVITransform
     {

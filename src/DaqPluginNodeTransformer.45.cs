@@ -1,6 +1,5 @@
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.Plugins.TypeMappers;
 using NationalInstruments.Core;
 using NationalInstruments.DataTypes;
 using NationalInstruments.MocCommon.SourceModel;

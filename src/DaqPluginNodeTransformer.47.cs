@@ -9,11 +9,11 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
-using MocCommon = NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.Conversion;
 
 namespace NationalInstruments.DAQmx.Conversion
 {
+    using MocCommon = NationalInstruments.MocCommon.SourceModel;
     /// <summary>
     /// Source code transformer for DAQmx nodes that transforms LabVIEW 64-bit classic DAQmx nodes into equivalent source-code models 
     /// suitable for use in the LabVIEW platform framework code generator code path.

@@ -10,7 +10,6 @@ using NationalInstruments.Core;
 using NationalInstruments.SourceModel;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.MocCommon;
-using NationalInstruments.DAQmx.Plugin;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

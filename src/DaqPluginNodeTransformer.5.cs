@@ -5,20 +5,12 @@ using System.Collections.Generic;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using NationalInstruments.Shell;
-using NationalInstruments.DAQmx.Plugin;
 using NationalInstruments.Conversion;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Design;
-using NationalInstruments.SourceModel.Persistence;
 using System.ComponentModel.Composition;
 using System.Threading.Tasks;
 using Task = System.Threading.Tasks.Task;
-using NationalInstruments.Conversion.FileMigration;
-using NationalInstruments.ApplicationFramework;
-using NationalInstruments.Compiler;
-using NationalInstruments.Conversion.Classic.ModelMigration;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

@@ -1,14 +1,7 @@
 using NationalInstruments.Conversion.Classic;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.DAQmx.Conversion.SourceModel;
-using NationalInstruments.DAQmx.Conversion.SourceModel.Verbs.Optimized;
-using NationalInstruments.DAQmx.Conversion.SourceModel.Verbs.Typed;
-using NationalInstruments.DAQmx.Conversion.SourceModel.Verbs.Typed.Counters;
-using NationalInstruments.DAQmx.Conversion.SourceModel.Verbs.Typed.AnalogInput;
-using NationalInstruments.DAQmx.SourceModel.Catalogs;
 using System.ComponentModel.Composition;
-using NationalInstruments.Compiler;
 using System.Threading.Tasks;
 using NationalInstruments.Conversion;
 using NationalInstruments.MocCommon;
@@ -18,8 +11,6 @@ using NationalInstruments.SourceModel;
 using System.Linq;
 using NationalInstruments.Core;
 using System;
-using NationalInstruments.DAQmx.Conversion.SourceModel.Verbs.Typed.DigitalIO;
-using NationalInstruments.DAQmx.Conversion.SourceModel.Verbs.Typed.TimeAndSync;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

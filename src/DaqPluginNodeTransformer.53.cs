@@ -4,16 +4,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.ConversionIssueReporting;
 using NationalInstruments.Core;
-using NationalInstruments.ControlDesign;
 using NationalInstruments.InstrumentFramework;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.Ports;
-using NationalInstruments.PlatformFramework;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SourceModel.Persistence;
-using NationalInstruments.VI.Converters;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

@@ -14,7 +14,6 @@ using System.Threading.Tasks;
 #region Platform Directives
 
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.Conversion.Classic.Converters.StandardVITransformMethodCallResolutions;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.MocCommon.SourceModel;
 

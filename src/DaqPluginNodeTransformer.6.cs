@@ -1,11 +1,7 @@
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.Conversion.Classic.Converters.Heap;
-using NationalInstruments.Conversion.Classic.Converters.PlatformFramework;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.VirtualInstrument;
 using NationalInstruments.Core;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SourceModel.Creation;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;

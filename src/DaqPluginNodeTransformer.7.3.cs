@@ -1,9 +1,7 @@
 using System.ComponentModel.Composition;
 using System.Runtime.Versioning;
 using NationalInstruments.Conversion.Classic;
-using NationalInstruments.Conversion.Classic.Base;
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.Conversion.Classic.Framework;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.SourceModel;
 using NationalInstruments.VI.SourceModel;

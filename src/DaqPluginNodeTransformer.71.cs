@@ -1,8 +1,6 @@
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.Plugin;
-using NationalInstruments.InstrumentFramework.DAQmx.Plugin;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using System;

@@ -4,20 +4,10 @@ using System.Threading.Tasks;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.Core.Conversion;
 using NationalInstruments.DataTypes;
-using NationalInstruments.InstrumentFrameworkConversion;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SourceModel.Constants;
-using NationalInstruments.SourceModel.Constants2;
-using NationalInstruments.VI.MethodCallDefinitions;
 using NationalInstruments.VI.SourceModel;
-using NationalInstruments.VI.SourceModel.Conversion;
-using NationalInstruments.VI.SourceModel.Conversion.Internal;
-using NationalInstruments.VI.SourceModel.NodeConversion;
-using NationalInstruments.VI.SourceModel.NodeConversion.VIConversion;
-using NationalInstruments.VI.SourceModel.NodeConversion.VIConversion.Internal;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

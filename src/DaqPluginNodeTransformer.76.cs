@@ -1,5 +1,3 @@
-using NationalInstruments.Compiler;
-using NationalInstruments.Compiler.SourceModel;
 using NationalInstruments.Conversion.Classic;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;

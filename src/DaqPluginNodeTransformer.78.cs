@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using NationalInstruments.Conversion.Classic.Common;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Generic;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.Conversion.Converters;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.VI.SourceModel;
-using DaqVToLVConversionDiagnostics = NationalInstruments.DAQmx.Conversion.Converters.DaqVToLVConversionDiagnostics;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

@@ -4,29 +4,12 @@ using System.ComponentModel.Composition;
 using System.Threading.Tasks;
 using System.Linq;
 using NationalInstruments.Conversion.Classic;
-using NationalInstruments.Conversion.Classic.Base;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.Heap.Projects;
-using NationalInstruments.Conversion.Classic.InstrumentUseStorage;
 using NationalInstruments.SourceModel;
-using NationalInstruments.DAQmx.Services;
 using NationalInstruments.Conversion;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.DAQmx.Conversion.Converters;
-using NationalInstruments.Conversion.Classic.Utility;
-using NationalInstruments.Conversion.Classic.Base.Prototype;
-using NationalInstruments.Conversion.Classic.Heap.Projects.Modules;
-using NationalInstruments.Conversion.Classic.Heap.Projects.Data;
-using NationalInstruments.DAQmx.Conversion.TaskDataTypes;
-using NationalInstruments.Conversion.Classic.Persistence;
-using NationalInstruments.Conversion.Classic.Overlay;
-using NationalInstruments.Conversion.Classic.Heap.Graphs;
-using NationalInstruments.Conversion.Classic.Converters.Structure;
-using NationalInstruments.Conversion.Errors;
-using NationalInstruments.DAQmx.Conversion.Utility;
 using NationalInstruments.Core;
-using NationalInstruments.Conversion.Classic.Overlay.DataRepair;
 
 
 namespace NationalInstruments.DAQmx.Conversion

@@ -3,17 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
-using NationalInstruments.Compiler;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.Conversion.Schema.AIConv;
-using NationalInstruments.DAQmx.Conversion.Schema.AOConv;
-using NationalInstruments.DAQmx.Conversion.Schema.Reference;
-using NationalInstruments.DAQmx.SourceModel;
-using NationalInstruments.DAQmx.Conversion.Schema.StartTrigger;
 using NationalInstruments.DataTypes;
-using NationalInstruments.InstrumentFramework.DAQmx.Plugin;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 

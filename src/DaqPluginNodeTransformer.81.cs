@@ -7,23 +7,14 @@ using System.Threading.Tasks;
 using NationalInstruments.Composition;
 using NationalInstruments.Conversion;
 using NationalInstruments.Conversion.Classic;
-using NationalInstruments.Conversion.Classic.Binding;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.Extensibility;
-using NationalInstruments.Hierarchy;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.Platform;
 using NationalInstruments.SourceModel;
 using NationalInstruments.VI.SourceModel;
-using NationalInstruments.VI.SystemModel;
 using static NationalInstruments.DAQmx.Conversion.DAQmxConversionHelpers;
-using NationalInstruments.DAQmx.SourceModel;
-using NationalInstruments.DAQmx.SystemModel;
-using NationalInstruments.DAQmxTask.SourceModel;
 using MethodCall = NationalInstruments.SourceModel.MethodCall;
-using ConfigurationDatum = NationalInstruments.SourceModel.ConfigurationDatum;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

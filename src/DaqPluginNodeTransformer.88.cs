@@ -8,12 +8,8 @@ using NationalInstruments.Conversion;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.MocCommon.Heap;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.PlatformFramework;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SourceModel.Persistence;
-using AllElementFrames = NationalInstruments.MocCommon.Heap.AllElementFrames;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

@@ -5,18 +5,10 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using NationalInstruments.Core;
-using NationalInstruments.Compiler;
 using NationalInstruments.Conversion;
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.Conversion.Classic.Converters.Concrete;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.Supporting.TransformModel;
-using NationalInstruments.Conversion.Supporting.SourceModel.MethodCallConversion;
-using NationalInstruments.Conversion.Supporting.SourceModel.NodeConversion;
-using NationalInstruments.ErrorHandling;
-using NationalInstruments.Services.SoftwareDependency;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SysConfigLink;
 
 using NationalInstruments.DAQmx.Conversion;
 

@@ -7,7 +7,6 @@ using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using NationalInstruments.DAQmx.Plugin;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

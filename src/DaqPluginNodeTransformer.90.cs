@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
-using DAQmxPlugin;
-using NationalInstruments.Compiler;
 using NationalInstruments.Conversion;
 using NationalInstruments.Conversion.Classic;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.TerminalMapping;
 using NationalInstruments.Core;
-using NationalInstruments.Import;
-using NationalInstruments.InstrumentFramework.DAQmx.Plugin.Conversion;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 
@@ -51,25 +46,25 @@ namespace NationalInstruments.DAQmx.Conversion
                 var terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 5))));
                 // The same point is used on both sides here because this terminal keeps its
                 // position on the new call.
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 15))));
                 // The lookup hotspot (0, 15) on the new call differs from the slot key (0, 45) on
                 // the old node, so the old node's terminal at (0, 45) is wired to the new call's
                 // terminal at (0, 15). Keep the two points paired as written; making them equal
                 // moves the wire to a different slot.
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 15))));
                 // This pairing is crossed too: the new call's terminal at (50, 15) fills the slot
                 // for the old node's terminal at (50, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 25))));
                 // The new call's terminal at (50, 25) fills the slot for the old node's (50, 15).
                 // A different new-call terminal, found at (50, 15), was already filed two lines up
                 // under the old (50, 45). The shared coordinate therefore names two different
                 // terminals.
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
                 // This runs only after every slot has been filled, because the mapper receives the
                 // finished list. It links the old InstrumentUse terminals to the new call's
                 // terminals by the persisted identifiers gathered above.
@@ -122,18 +117,18 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A terminal must sit at each hotspot looked up on the new call, or FirstOrDefault
                 // returns null and the next line throws.
                 var terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 15))));
                 // The new call's (0, 15) fills the slot for the old node's (0, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 15))));
                 // The new call's (50, 15) fills the slot for the old node's (50, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 25))));
                 // The new call's (50, 25) fills the slot for the old node's (50, 15).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
                 // This runs only after every slot has been filled. Unassigned slots of the sixteen
                 // stay null.
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, newNode, new PersistedNameTerminalMapper(terminalsList));
@@ -187,18 +182,18 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A terminal must sit at each hotspot looked up on the new call, or FirstOrDefault
                 // returns null and the next line throws.
                 var terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 15))));
                 // The new call's (0, 15) fills the slot for the old node's (0, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 15))));
                 // The new call's (50, 15) fills the slot for the old node's (50, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 25))));
                 // The new call's (50, 25) fills the slot for the old node's (50, 15).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
                 // This runs only after every slot has been filled. Unassigned slots of the sixteen
                 // stay null.
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, newNode, new PersistedNameTerminalMapper(terminalsList));
@@ -250,18 +245,18 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A terminal must sit at each hotspot looked up on the new call, or FirstOrDefault
                 // returns null and the next line throws.
                 var terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 15))));
                 // The new call's (0, 15) fills the slot for the old node's (0, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 15))));
                 // The new call's (50, 15) fills the slot for the old node's (50, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 25))));
                 // The new call's (50, 25) fills the slot for the old node's (50, 15).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
                 // This runs only after every slot has been filled. Unassigned slots of the sixteen
                 // stay null.
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, newNode, new PersistedNameTerminalMapper(terminalsList));
@@ -313,18 +308,18 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A terminal must sit at each hotspot looked up on the new call, or FirstOrDefault
                 // returns null and the next line throws.
                 var terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 15))));
                 // The new call's (0, 15) fills the slot for the old node's (0, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 15))));
                 // The new call's (50, 15) fills the slot for the old node's (50, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 25))));
                 // The new call's (50, 25) fills the slot for the old node's (50, 15).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
                 // This runs only after every slot has been filled. Unassigned slots of the sixteen
                 // stay null.
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, newNode, new PersistedNameTerminalMapper(terminalsList));
@@ -377,18 +372,18 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A terminal must sit at each hotspot looked up on the new call, or FirstOrDefault
                 // returns null and the next line throws.
                 var terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 5))));
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 15))));
                 // The new call's (0, 15) fills the slot for the old node's (0, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 15))));
                 // The new call's (50, 15) fills the slot for the old node's (50, 45).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminal.TerminalIdentifier;
                 terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(50, 25))));
                 // The new call's (50, 25) fills the slot for the old node's (50, 15).
-                terminalsList[DAQmxPlugin.DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
+                terminalsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
                 // This runs only after every slot has been filled. Unassigned slots of the sixteen
                 // stay null.
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, newNode, new PersistedNameTerminalMapper(terminalsList));

@@ -3,9 +3,9 @@
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.Plugin;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
+using Terminal = NationalInstruments.SourceModel.Terminal;
 using System;
 using System.ComponentModel.Composition;
 using System.Linq;

@@ -11,7 +11,6 @@ using NationalInstruments.VI;
 using NationalInstruments.Conversion;
 using NationalInstruments.MocCommon.SourceModel;
 using System.ComponentModel.Composition;
-using NationalInstruments.Compiler;
 namespace NationalInstruments.DAQmx.Conversion
 {
     /// <summary>

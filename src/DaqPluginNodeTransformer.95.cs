@@ -4,16 +4,10 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.Conversion.Classic.Converters.Serialization;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SourceModel.Collections;
 using NationalInstruments.MocCommon.SourceModel;
-using NationalInstruments.PlatformFramework;
-using NationalInstruments.NIGraphicsTools;
-using NationalInstruments.VI.MocCommon.SourceModel;
-using NationalInstruments.Conversion.Classic.Utilities;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

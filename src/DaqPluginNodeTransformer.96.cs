@@ -1,11 +1,8 @@
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.Conversion.Classic.Converters.Transform;
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.ConversionPlugin;
 using NationalInstruments.InstrumentFramework.DAQmx;
 using NationalInstruments.Linking;
-using NationalInstruments.MocCommon.Helpers;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using System;

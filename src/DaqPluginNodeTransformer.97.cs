@@ -1,20 +1,15 @@
 using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Conversion.Classic.Converters;
 using NationalInstruments.SourceModel;
-using NationalInstruments.SourceModel.Framework;
 using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using NationalInstruments.Core;
-using NationalInstruments.SourceModel.Persistence;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel.Envoys;
-using NationalInstruments.VI.SourceModel.VirtualElements;
 using NationalInstruments.Conversion;
-using NationalInstruments.DAQmx.Plugin;
-using NationalInstruments.InstrumentFramework.DAQmx.Plugin;
 
 
 namespace NationalInstruments.DAQmx.Conversion

@@ -1,14 +1,10 @@
 using NationalInstruments.Conversion.Classic.Converters;
-using NationalInstruments.Conversion.Classic.Graph;
 using NationalInstruments.Conversion.Classic.Heap;
-using NationalInstruments.Conversion.Classic.VIModel;
 using NationalInstruments.Core;
-using NationalInstruments.DAQmx.Conversion.Models;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using System.ComponentModel.Composition;
 using System.Linq;
-using DAQmx = NationalInstruments.InstrumentFramework.DAQmx.Models;
 
 namespace NationalInstruments.DAQmx.Conversion
 {

@@ -7,6 +7,7 @@ using NationalInstruments.InstrumentFramework.DAQmx.SourceModel;
 using NationalInstruments.Core;
 using NationalInstruments.DataTypes;
 using NationalInstruments.SourceModel;
+using Terminal = NationalInstruments.Conversion.Classic.Heap.Terminal;
 using System.ComponentModel.Composition;
 
 namespace NationalInstruments.DAQmx.Conversion

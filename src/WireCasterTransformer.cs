@@ -8,6 +8,7 @@ using NationalInstruments.Conversion.Classic.Types;
 using NationalInstruments.Core;
 using NationalInstruments.DataTypes;
 using NationalInstruments.SourceModel;
+using Terminal = NationalInstruments.Conversion.Classic.Heap.Terminal;
 
 namespace NationalInstruments.DAQmx.Conversion
 {
