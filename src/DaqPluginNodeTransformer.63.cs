@@ -109,10 +109,9 @@ namespace NationalInstruments.DAQmx.Conversion
                 weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
                 ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = weWin;
 
-                // This row also writes to the slot for (50, 5), so it replaces the identifier
-                // stored there by the second row; when two rows share a slot, the later row wins.
+                // The identifier at new hotspot (50, 25) is written to the slot for (50, 15).
                 weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = weWin;
+                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = weWin;
 
                 // Map all terminals of the node to the method call.
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(ditterList));

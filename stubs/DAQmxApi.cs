@@ -22,7 +22,7 @@ namespace NationalInstruments.InstrumentFramework.DAQmx.SourceModel
     public static class DAQmxApi
     {
         /// <summary>The number of fields of the cluster type that every API VI terminal carries.</summary>
-        public const int ClusterFieldCount = 4;
+        public const int ClusterFieldCount = 3;
 
         /// <summary>The hotspots of the standard connector pane, in connector order (0 to 15).</summary>
         public static IReadOnlyList<SMPoint> ConnectorPaneHotspots { get; } = new[]
