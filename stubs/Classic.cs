@@ -225,8 +225,6 @@ namespace NationalInstruments.Conversion.Classic.Reporting
             MessageId = messageId;
             MessageText = messageText;
             Level = level;
-            MessageTags = messageTags;
-            Capture = capture;
         }
 
         public string MessageId { get; }
@@ -234,10 +232,6 @@ namespace NationalInstruments.Conversion.Classic.Reporting
         public string MessageText { get; }
 
         public MessageLevel Level { get; }
-
-        public MessageTag[] MessageTags { get; }
-
-        public ConversionInfoCapture Capture { get; }
 
         public override string ToString() => $"{Level} {MessageId}: {MessageText}";
     }

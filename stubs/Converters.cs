@@ -227,13 +227,10 @@ namespace NationalInstruments.Conversion.Classic.Converters
         protected MethodCallResolution(BasicObjectConversionContext context, BasicObject oldNode, Diagram diagram)
         {
             Context = context;
-            OldNode = oldNode;
             this.diagram = diagram;
         }
 
         public BasicObjectConversionContext Context { get; }
-
-        public BasicObject OldNode { get; }
 
         public string DomainName { get; protected set; }
 

@@ -63,8 +63,6 @@ namespace NationalInstruments.Core
 
         public IReadOnlyList<string> Identifiers { get; }
 
-        public string Last => Identifiers.LastOrDefault();
-
         public bool Equals(QualifiedName other) => other is not null && Identifiers.SequenceEqual(other.Identifiers);
 
         public override bool Equals(object obj) => Equals(obj as QualifiedName);
@@ -90,8 +88,8 @@ namespace NationalInstruments.DataTypes
     using NationalInstruments.Core;
 
     /// <summary>
-    /// A data type of the new diagram: unset, a number, a class named by its qualified name, or a
-    /// cluster of named number fields.
+    /// A data type of the new diagram: unset, a class named by its qualified name, or a cluster of
+    /// named number fields.
     /// </summary>
     public readonly struct NIType : IEquatable<NIType>
     {
@@ -104,8 +102,6 @@ namespace NationalInstruments.DataTypes
 
         public static NIType Unset => default;
 
-        public static NIType Double { get; } = new NIType("Double", null, null);
-
         public string Kind { get; }
 
         public QualifiedName ClassName { get; }
@@ -114,8 +110,6 @@ namespace NationalInstruments.DataTypes
 
         public bool IsUnset => Kind == null;
 
-        public bool IsCluster => Kind == "Cluster";
-
         public static NIType Class(QualifiedName className) => new NIType("Class", className, null);
 
         public static NIType Cluster(IEnumerable<string> fieldNames) => new NIType("Cluster", null, fieldNames.ToList());
@@ -123,19 +117,8 @@ namespace NationalInstruments.DataTypes
         /// <summary>The class name of a class type; null for any other type.</summary>
         public QualifiedName GetTypeDefinitionQualifiedName() => ClassName;
 
-        /// <summary>Zero for a number, a zero per field for a cluster, null (no object) otherwise.</summary>
-        public object CreateDefaultValue()
-        {
-            switch (Kind)
-            {
-                case "Double":
-                    return 0.0;
-                case "Cluster":
-                    return FieldNames.Select(_ => (object)0.0).ToArray();
-                default:
-                    return null;
-            }
-        }
+        /// <summary>A zero per field for a cluster, null (no object) otherwise.</summary>
+        public object CreateDefaultValue() => Kind == "Cluster" ? FieldNames.Select(_ => (object)0.0).ToArray() : null;
 
         public bool Equals(NIType other) => Kind == other.Kind && ClassName == other.ClassName && FieldNames.SequenceEqual(other.FieldNames);
 
@@ -151,10 +134,8 @@ namespace NationalInstruments.DataTypes
                     return "Unset";
                 case "Class":
                     return "Class " + ClassName;
-                case "Cluster":
-                    return "Cluster {" + string.Join(", ", FieldNames) + "}";
                 default:
-                    return Kind;
+                    return "Cluster {" + string.Join(", ", FieldNames) + "}";
             }
         }
     }

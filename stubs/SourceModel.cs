@@ -291,13 +291,10 @@ namespace NationalInstruments.MocCommon.SourceModel
         public PropertyNodeInstance(NIType type, NIType secondType, DefaultPropertyNodeFilterProvider filterProvider)
         {
             Type = type;
-            SecondType = secondType;
             FilterProvider = filterProvider;
         }
 
         public NIType Type { get; }
-
-        public NIType SecondType { get; }
 
         public DefaultPropertyNodeFilterProvider FilterProvider { get; }
 

@@ -68,7 +68,7 @@ namespace NationalInstruments.DAQmx.Conversion.Tests
 
             var report = TestHost.Convert(TestHost.Call(path, 0, 4)).Objects.Single();
 
-            Assert.Equal($"DAQmx Perform Shunt Calibration Ex ({kind}).gvi", report.Node<MocCommonMethodCall>().Target.Last);
+            Assert.Equal($"DAQmx Perform Shunt Calibration Ex ({kind}).gvi", report.Node<MocCommonMethodCall>().Target.Identifiers.Last());
             Assert.Equal("pin 50,5", report.Landed(4).TerminalIdentifier);
         }
 
