@@ -137,9 +137,9 @@ namespace NationalInstruments.Conversion.Classic.Runner
                 await transformer.HandleConversionPhase(context, signal, sinks, position);
                 report.Ends.AddRange(transformer.HandleWiringPhase(context, signal, sinks, diagram, position).ToList());
                 var source = context.TerminalMapping.GetTerminal(signal.Source);
-                foreach (var end in report.Ends.OfType<WireableTerminal>().Where(_ => source != null))
+                if (source != null)
                 {
-                    diagram.WireWithin(source, end);
+                    report.Ends.OfType<WireableTerminal>().ForEach(end => diagram.WireWithin(source, end));
                 }
 
                 report.Messages.AddRange(context.ErrorLog.Messages.Skip(messages));
