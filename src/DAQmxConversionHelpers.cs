@@ -117,12 +117,11 @@ namespace NationalInstruments.DAQmx.Conversion
         {
             // Use PrimaryFactory from target.Host
             var factory = LiteralBuilder.GetLiteralBuilder(target.Host);
-            // The default value is built from the type, so the defaultValue parameter does not
-            // affect the created literal.
+            // The requested value is used, falling back to the type default when none is given.
             var context = new CreateLiteralContext(
                 qualifiedScope,
                 type,
-                type.CreateDefaultValue());
+                defaultValue ?? type.CreateDefaultValue());
             // A null build result is turned into an exception here. A merge that adds no Literal
             // still returns null instead of throwing.
             var scriptBuildResult = await factory.CreateLiteralAsync(context);
