@@ -212,8 +212,8 @@ namespace NationalInstruments.DAQmx.Conversion
             }
 
             /// <summary>
-            /// Maps the GPS timestamp node without a merged task cluster. The pin at (15, 0) is
-            /// stored in the table directly, at the same index, instead of being wired as a tunnel.
+            /// Maps the GPS timestamp node with a merged task cluster. The pin at (15, 0) is
+            /// wired as a tunnel instead of being stored in the table directly.
             /// </summary>
             public override async Task ConfigureMethodCallAsync()
             {
@@ -252,11 +252,14 @@ namespace NationalInstruments.DAQmx.Conversion
                 string terminalIdentifier0_45 = methodNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
                 persistedTerminalMapping[(DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35)))] = terminalIdentifier0_45;
 
+                // Get wireable once, use it for both wire tunnels
+                WireableTerminal taskInNode = methodNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15, 0)));
+                List<int> tunnelIndices = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15, 0)), DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(25, 0)) };
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, tunnelIndices, InstrumentUse, taskInNode);
+
                 // DAQmx Create Channel (CI-GPS Timestamp).gvi (Pin 8)  <--->  error in (no error)
-                string terminalIdentifier15_0 = methodNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15, 0))).TerminalIdentifier;
-                // Since no cluster wiring happens in this converter, index (15, 0) is free to hold
-                // a persisted identifier here.
-                persistedTerminalMapping[(DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15, 0)))] = terminalIdentifier15_0;
+                string terminalIdentifier25_0 = methodNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(25, 0))).TerminalIdentifier;
+                persistedTerminalMapping[(DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35, 0)))] = terminalIdentifier25_0;
 
                 // DAQmx Create Channel (CI-GPS Timestamp).gvi (Pin 9)  <--->  error in
                 string terminalIdentifier15_50 = methodNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15, 50))).TerminalIdentifier;
