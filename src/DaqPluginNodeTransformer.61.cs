@@ -95,10 +95,11 @@ namespace NationalInstruments.DAQmx.Conversion
                 var node4 = ((NationalInstruments.SourceModel.Terminal)methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f)))).TerminalIdentifier;
                 terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = node4;
                 var node5 = ((NationalInstruments.SourceModel.Terminal)methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 35f)))).TerminalIdentifier;
-                // Unlike the left-side shift used elsewhere in this file, old (0,35) stays at
-                // (0,35) here, and old (0,25) takes new (0,15). Nothing lands on new (0,45) apart
-                // from the pass-through from old (0,45).
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = node5;
+                // As with the left-side shift used elsewhere in this file, old (0,25) moves to
+                // new (0,35) and old (0,35) moves to new (0,45).
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = node5;
+                var node8 = ((NationalInstruments.SourceModel.Terminal)methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 45f)))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = node8;
                 var node6 = ((NationalInstruments.SourceModel.Terminal)methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15f, 0f)))).TerminalIdentifier;
                 terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15f, 0f))] = node6;
                 var node7 = ((NationalInstruments.SourceModel.Terminal)methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 25f)))).TerminalIdentifier;
