@@ -46,7 +46,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50, 45))] = currentTerminalName;
                 currentTerminalName = nodeToConvert.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 25))).TerminalIdentifier;
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0, 15))] = currentTerminalName;
-                currentTerminalName = nodeToConvert.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 45))).TerminalIdentifier;
+                currentTerminalName = nodeToConvert.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 35))).TerminalIdentifier;
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0, 25))] = currentTerminalName;
 
                 // The list is passed in fully populated, so every assignment has to happen before
