@@ -129,9 +129,9 @@ namespace NationalInstruments.DAQmx.Conversion
 				// The old error in at y 15 maps to the new y 25 input.
 				mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = error_in;
 				var error_out = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
-				// Error out keeps the old index of (50, 25), not (50, 15) as error out does on the
-				// sync-port check node; the old slot is taken as the code gives it.
-				mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 25))] = error_out;
+				// The old error out at y 15 maps to the new y 25 output, as on the sync-port check
+				// node.
+				mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = error_out;
 				// Only the six slots set above are mapped; a hotspot lookup that finds nothing
 				// throws on TerminalIdentifier before this call is reached.
 				Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new NationalInstruments.Conversion.Classic.Converters.PersistedNameTerminalMapper(mapping));
