@@ -91,6 +91,19 @@ namespace NationalInstruments.DAQmx.Conversion.Tests
             Assert.Throws<NotImplementedException>(() => DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(16, 50)));
         }
 
+        [Theory]
+        [InlineData(@"create\channels.llb\DAQmx Create Channel (CI-GPS Timestamp).vi", 3, "pin 25,0")]
+        [InlineData(@"create\timing.llb\DAQmx Create Timing Source (Frequency).vi", 7, "pin 0,35")]
+        [InlineData(@"create\timing.llb\DAQmx Create Timing Source (Frequency).vi", 9, "pin 0,45")]
+        [InlineData(@"calibration\calibrationInfo.llb\DAQmx Setup 433x Calibration.vi", 7, "pin 0,35")]
+        [InlineData(@"configure\system.llb\DAQmx Auto-Configure cDAQ Sync Connections.vi", 6, "pin 50,25")]
+        public void AnOldTerminalLandsOnTheNewTerminalOfItsRow(string path, int old, string pin)
+        {
+            var report = TestHost.Convert(TestHost.Call(VILib + path, old)).Objects.Single();
+
+            Assert.Equal(pin, report.Landed(old).TerminalIdentifier);
+        }
+
         [Fact]
         public void SCExpressAccessoryConnectionsOutputsLandOnTheirOwnTerminals()
         {
