@@ -41,7 +41,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // inputs below the first row moved to new positions.
                 var mc = MethodCall;
                 // Create a list of terminal identifiers, where the index is the terminal index.
-                var newTerminutusIds = new List<string>(new string[16]);
+                var newTerminalIds = new List<string>(new string[16]);
                 // Terminals are matched by exact hotspot equality, so the point must match the
                 // node's terminal position exactly. If no terminal sits there, FirstOrDefault
                 // yields null and reading TerminalIdentifier on the next statement throws.
@@ -50,39 +50,39 @@ namespace NationalInstruments.DAQmx.Conversion
                 // The list slot comes from the position the terminal should occupy on the new
                 // node, and that position can differ from the hotspot used to find it. Here both
                 // are (0,5), so the terminal keeps its slot.
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 5f))] =
                     term1.TerminalIdentifier;
                 var term2 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     50f, 5f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50f, 5f))] =
                     term2.TerminalIdentifier;
                 var term3 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 15f)));
                 // The terminal found at (0,15) is stored under the index for (0,45). Left-side
                 // terminals are therefore shifted down on the new node rather than kept in place.
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 45f))] =
                     term3.TerminalIdentifier;
                 var term4 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50f,
                     15f)));
                 // The right-side terminal found at (50,15) likewise goes to the slot for (50,45).
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50f, 45f))] =
                     term4.TerminalIdentifier;
                 var term5 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0f,
                     25f)));
                 // The terminal found at (0,25) moves up to the slot for (0,15), the position freed
                 // by the earlier shift.
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 15f))] =
                     term5.TerminalIdentifier;
 
                 // Every slot not assigned above stays null in the 16-entry list. The mapper
                 // receives the list as a whole, so slot order is the terminal order it sees.
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, mc,
-                    new PersistedNameTerminalMapper(newTerminutusIds));
+                    new PersistedNameTerminalMapper(newTerminalIds));
             }
         }
 
@@ -114,37 +114,37 @@ namespace NationalInstruments.DAQmx.Conversion
                 // converters. A change to one layout should be checked against the others.
                 var mc = MethodCall;
                 // Create a list of terminal identifiers, where the index is the terminal index.
-                var newTerminutusIds = new List<string>(new string[16]);
+                var newTerminalIds = new List<string>(new string[16]);
                 var term1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 5f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 5f))] =
                     term1.TerminalIdentifier;
                 var term2 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     50f, 5f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50f, 5f))] =
                     term2.TerminalIdentifier;
                 var term3 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 15f)));
                 // The left terminal found at (0,15) moves to the slot for (0,45), as in the other
                 // temperature converters.
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 45f))] =
                     term3.TerminalIdentifier;
                 var term4 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50f,
                     15f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50f, 45f))] =
                     term4.TerminalIdentifier;
                 var term5 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0f,
                     25f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 15f))] =
                     term5.TerminalIdentifier;
 
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, mc,
-                    new PersistedNameTerminalMapper(newTerminutusIds));
+                    new PersistedNameTerminalMapper(newTerminalIds));
             }
         }
 
@@ -176,35 +176,35 @@ namespace NationalInstruments.DAQmx.Conversion
                 // step only if edited together.
                 var mc = MethodCall;
                 // Create a list of terminal identifiers, where the index is the terminal index.
-                var newTerminutusIds = new List<string>(new string[16]);
+                var newTerminalIds = new List<string>(new string[16]);
                 var term1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 5f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 5f))] =
                     term1.TerminalIdentifier;
                 var term2 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     50f, 5f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50f, 5f))] =
                     term2.TerminalIdentifier;
                 var term3 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 15f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 45f))] =
                     term3.TerminalIdentifier;
                 var term4 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50f,
                     15f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50f, 45f))] =
                     term4.TerminalIdentifier;
                 var term5 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0f,
                     25f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 15f))] =
                     term5.TerminalIdentifier;
 
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, mc,
-                    new PersistedNameTerminalMapper(newTerminutusIds));
+                    new PersistedNameTerminalMapper(newTerminalIds));
             }
         }
 
@@ -235,42 +235,42 @@ namespace NationalInstruments.DAQmx.Conversion
                 // sixth follows.
                 var mc = MethodCall;
                 // Create a list of terminal identifiers, where the index is the terminal index.
-                var newTerminutusIds = new List<string>(new string[16]);
+                var newTerminalIds = new List<string>(new string[16]);
                 var term1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 5f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 5f))] =
                     term1.TerminalIdentifier;
                 var term2 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     50f, 5f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50f, 5f))] =
                     term2.TerminalIdentifier;
                 var term3 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 15f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 45f))] =
                     term3.TerminalIdentifier;
                 var term4 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50f,
                     15f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50f, 45f))] =
                     term4.TerminalIdentifier;
                 var term5 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0f,
                     25f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 15f))] =
                     term5.TerminalIdentifier;
                 // The sixth terminal, found at (0,35), goes to the slot for (0,25), continuing the
                 // upward shift applied to the left side.
                 var term6 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0f,
                     35f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 25f))] =
                     term6.TerminalIdentifier;
 
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, mc,
-                    new PersistedNameTerminalMapper(newTerminutusIds));
+                    new PersistedNameTerminalMapper(newTerminalIds));
             }
         }
 
@@ -302,47 +302,47 @@ namespace NationalInstruments.DAQmx.Conversion
                 // indexed assignment throws.
                 var mc = MethodCall;
                 // Create a list of terminal identifiers, where the index is the terminal index.
-                var newTerminutusIds = new List<string>(new string[16]);
+                var newTerminalIds = new List<string>(new string[16]);
                 var term1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 5f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 5f))] =
                     term1.TerminalIdentifier;
                 var term2 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     50f, 5f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50f, 5f))] =
                     term2.TerminalIdentifier;
                 var term3 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 15f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 45f))] =
                     term3.TerminalIdentifier;
                 var term4 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50f,
                     15f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50f, 45f))] =
                     term4.TerminalIdentifier;
                 var term5 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0f,
                     25f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 15f))] =
                     term5.TerminalIdentifier;
                 var term6 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0f,
                     35f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 25f))] =
                     term6.TerminalIdentifier;
                 // Top-edge terminals at (15,0) and (25,0) keep their own positions, unlike the
                 // shifted left-side ones.
                 var term7 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(15f,
                     0f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(15f, 0f))] =
                     term7.TerminalIdentifier;
                 var term8 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(25f,
                     0f)));
-                newTerminutusIds[
+                newTerminalIds[
                         DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(25f, 0f))] =
                     term8.TerminalIdentifier;
 
@@ -350,7 +350,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // positions that map to the same index would overwrite each other, and the later
                 // assignment would win.
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, mc,
-                    new PersistedNameTerminalMapper(newTerminutusIds));
+                    new PersistedNameTerminalMapper(newTerminalIds));
             }
         }
 

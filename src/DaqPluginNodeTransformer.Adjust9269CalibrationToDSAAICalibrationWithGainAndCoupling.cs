@@ -26,20 +26,20 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> strings2 = new List<string>(new string[16]);
-                String val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = val;
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(strings2));
+                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                String terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
 
@@ -72,33 +72,33 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = this.MethodCall;
                 // Sixteen slots, all null at first. A slot filled by no line below stays null, so
                 // the mapper gets no name for that old point.
-                List<string> strings2 = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[16]);
                 // FirstOrDefault gives null when no terminal sits at the hotspot, and reading
                 // TerminalIdentifier from it then throws. The target routine must expose every
                 // hotspot looked up here.
-                String val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = val;
+                String terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
                 // The value read from the new call's (0, 15) goes into the slot for old point (0,
                 // 45). The pair is read as new terminal, then old slot. The old and new layouts
                 // differ below the top row, so these pairs must not be made to match.
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = val;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
                 // This line and the next shift inputs up by one row. New (0, 25) fills old (0,
                 // 15), and new (0, 35) fills old (0, 25). Changing the order of these lines does
                 // no harm, but the coordinate pairs must stay as they are.
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = val;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = terminalIdentifier;
                 // Call this only after every slot has been set. Each slot index is the one
                 // GetTerminalIndex gives for that old point.
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(strings2));
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
 
@@ -125,22 +125,22 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> strings2 = new List<string>(new string[16]);
-                String val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = val;
+                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                String terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
                 // The old bottom-row point (0, 45) on both sides takes the new call's second-row
                 // terminals (0, 15) and (50, 15).
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = val;
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(strings2));
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
         /// <summary>
@@ -167,22 +167,22 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> strings2 = new List<string>(new string[16]);
-                String val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = val;
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(strings2));
+                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                String terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = terminalIdentifier;
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
         /// <summary>
@@ -209,25 +209,25 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> strings2 = new List<string>(new string[16]);
-                String val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = val;
+                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                String terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
                 // Like the other classes, the new second row fills the old bottom-row slots.
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = val;
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = val;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
                 // Unlike the other classes, (0, 25) maps to itself here and is not shifted up a
                 // row.
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = val;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
                 // (15, 0) sits on the top edge, not the left or right side. It needs a slot index
                 // of its own from GetTerminalIndex, and it must not collide with a side slot.
-                val = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(15, 0))).TerminalIdentifier;
-                strings2[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15, 0))] = val;
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(strings2));
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(15, 0))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15, 0))] = terminalIdentifier;
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
         internal partial class AdjustDSAAICalibrationWithGainAndCouplingNodeConverterMethodCallResolution : DAQmxMethodCallResolution

@@ -25,34 +25,34 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen null slots, one per connector position of the method call;
                 // GetTerminalIndex picks the slot, and a slot left null carries no persisted name,
                 // so only the connectors assigned below are mapped.
-                var ditterList = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[16]);
 
                 // The hotspot found on the new call and the point handed to GetTerminalIndex need
                 // not match: the identifier at new hotspot (0, 15) is stored in the slot for (0,
                 // 45), so an old connector lands at a different new position.
-                var weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = weWin;
+                var terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
                 // Here the new hotspot (0, 35) goes into the slot for (0, 25), and (0, 45) below
                 // goes into the slot for (0, 35); a new connector is never written back to its own
                 // slot in these rows.
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = terminalIdentifier;
 
                 // Map all terminals of the node to the method call.
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(ditterList));
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
 
@@ -76,45 +76,45 @@ namespace NationalInstruments.DAQmx.Conversion
             /// </summary>
             protected override MethodCall CreateMethodCall()
             {
-                var vim = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                var methodCall = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
 
                 // Set properties for method call, such as its target
-                vim.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Get Possible SC Express Calibration Accessory Connections.gvi");
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Get Possible SC Express Calibration Accessory Connections.gvi");
 
-                return vim;
+                return methodCall;
             }
 
             public async override Task ConfigureMethodCallAsync()
             {
                 var daqMethodCall = MethodCall;
 
-                var ditterList = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[16]);
 
                 // FirstOrDefault returns null when no terminal sits at the hotspot, and reading
                 // TerminalIdentifier then throws, so each listed hotspot must exist on the new
                 // call.
-                var weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = weWin;
+                var terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
                 // The identifier at new hotspot (0, 25) is written to the slot for (0, 15).
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = terminalIdentifier;
 
                 // The identifier at new hotspot (50, 25) is written to the slot for (50, 15).
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminalIdentifier;
 
                 // Map all terminals of the node to the method call.
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(ditterList));
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
 
@@ -134,12 +134,12 @@ namespace NationalInstruments.DAQmx.Conversion
 
             protected override MethodCall CreateMethodCall()
             {
-                var vim = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                var methodCall = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
 
                 // Set properties for method call, such as its target
-                vim.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Restore Last External Calibration Constants.gvi");
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Restore Last External Calibration Constants.gvi");
 
-                return vim;
+                return methodCall;
             }
 
             /// <summary>
@@ -151,22 +151,22 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var daqMethodCall = MethodCall;
 
-                var ditterList = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[16]);
 
-                var weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = weWin;
+                var terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
                 // Map all terminals of the node to the method call.
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(ditterList));
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
 
@@ -185,34 +185,34 @@ namespace NationalInstruments.DAQmx.Conversion
 
             protected override MethodCall CreateMethodCall()
             {
-                var vim = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                var methodCall = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
 
                 // Set properties for method call, such as its target
-                vim.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Self Calibrate.gvi");
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Self Calibrate.gvi");
 
-                return vim;
+                return methodCall;
             }
 
             public async override Task ConfigureMethodCallAsync()
             {
                 var daqMethodCall = MethodCall;
 
-                var ditterList = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[16]);
 
-                var weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = weWin;
+                var terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
                 // Map all terminals of the node to the method call.
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(ditterList));
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
 
@@ -232,49 +232,49 @@ namespace NationalInstruments.DAQmx.Conversion
 
             protected override MethodCall CreateMethodCall()
             {
-                var vim = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                var methodCall = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
 
                 // Set properties for method call, such as its target
-                vim.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Add Network Device.gvi");
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Add Network Device.gvi");
 
-                return vim;
+                return methodCall;
             }
 
             public async override Task ConfigureMethodCallAsync()
             {
                 var daqMethodCall = MethodCall;
 
-                var ditterList = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[16]);
 
                 // The mapping starts at (50, 5) because (0, 5) is assigned below from another
                 // hotspot.
-                var weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = weWin;
+                var terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
                 // The left column moves up one step: new hotspots (0, 25), (0, 35) and (0, 45)
                 // fill the slots for (0, 5), (0, 15) and (0, 25).
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
 
                 // This is the only hotspot on the top edge, at (15, 0), and its identifier goes to
                 // the left-side slot (0, 35).
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15, 0))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15, 0))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = terminalIdentifier;
 
                 // Map all terminals of the node to the method call.
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(ditterList));
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
 
@@ -294,34 +294,34 @@ namespace NationalInstruments.DAQmx.Conversion
 
             protected override MethodCall CreateMethodCall()
             {
-                var vim = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                var methodCall = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
 
                 // Set properties for method call, such as its target
-                vim.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Delete Network Device.gvi");
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Delete Network Device.gvi");
 
-                return vim;
+                return methodCall;
             }
 
             public async override Task ConfigureMethodCallAsync()
             {
                 var daqMethodCall = MethodCall;
 
-                var ditterList = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[16]);
 
-                var weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = weWin;
+                var terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                weWin = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                ditterList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = weWin;
+                terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
                 // Map all terminals of the node to the method call.
-                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(ditterList));
+                Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, daqMethodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
         }
 
@@ -341,12 +341,12 @@ namespace NationalInstruments.DAQmx.Conversion
             /// </summary>
             protected override MethodCall CreateMethodCall()
             {
-                var vim = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                var methodCall = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
 
                 // Set properties for method call, such as its target
-                vim.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Reserve Network Device.gvi");
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Reserve Network Device.gvi");
 
-                return vim;
+                return methodCall;
             }
         }
         #endregion

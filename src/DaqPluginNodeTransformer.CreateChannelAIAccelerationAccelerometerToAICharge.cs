@@ -41,47 +41,47 @@ namespace NationalInstruments.DAQmx.Conversion
                 // FirstOrDefault returns null when no terminal sits at this hotspot, so reading
                 // TerminalIdentifier assumes the old node always exposes a terminal at every
                 // hotspot queried here.
-                string co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 5.0f))] = co;
+                string terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 5.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 5.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 5.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 5.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 5.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 15.0f))).TerminalIdentifier;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 15.0f))).TerminalIdentifier;
                 // The left-side inputs are shifted down one slot on the new node: the old terminal
                 // at (0,15) is persisted under the index of (0,45), and (0,25), (0,35), (0,45)
                 // move to (0,15), (0,25), (0,35) below.
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 45.0f))] = co;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 45.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 15.0f))).TerminalIdentifier;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 15.0f))).TerminalIdentifier;
                 // The right-side terminal at (50,15) likewise moves to the (50,45) index, which
                 // frees (50,15) and (50,25) for the merged cluster built near the end of this
                 // method.
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 45.0f))] = co;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 45.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 25.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 15.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 25.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 15.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 35.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 25.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 35.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 25.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 45.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 35.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 45.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 35.0f))] = terminalIdentifier;
                 
                 var wireableTerminal = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15.0f, 0.0f)));
-                var ts = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 0.0f)), DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(25.0f, 0.0f)) };
+                var mergedTerminalIndices = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 0.0f)), DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(25.0f, 0.0f)) };
                 // The two top inputs at (15,0) and (25,0) of the new node are fed as one merged
                 // cluster from the old top terminal at (15,0), so neither index gets a persisted
                 // name of its own.
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, ts, InstrumentUse, wireableTerminal);
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, mergedTerminalIndices, InstrumentUse, wireableTerminal);
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(25.0f, 0.0f))).TerminalIdentifier;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(25.0f, 0.0f))).TerminalIdentifier;
                 // The old top terminal at (25,0) shifts right to (35,0), because (25,0) is now
                 // taken by the merged cluster.
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35.0f, 0.0f))] = co;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35.0f, 0.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15.0f, 50.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 50.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15.0f, 50.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 50.0f))] = terminalIdentifier;
                 
                 WireableTerminal wireableTerminal2 = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(25.0f, 50.0f)));
                 List<int> ts2 = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(25.0f, 50.0f)), DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35.0f, 50.0f)) };
@@ -127,40 +127,40 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 List<string> persistedTerminalMapping = new List<string>(new string[16]);
 
-                string co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 5.0f))] = co;
+                string terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 5.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 5.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 5.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 5.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 5.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 15.0f))).TerminalIdentifier;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 15.0f))).TerminalIdentifier;
                 // Left-side inputs shift down one slot here as well: (0,15) goes to (0,45), and
                 // (0,25), (0,35), (0,45) go to (0,15), (0,25), (0,35).
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 45.0f))] = co;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 45.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 15.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 45.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 15.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 45.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 25.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 15.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 25.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 15.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 35.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 25.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 35.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 25.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 45.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 35.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 45.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 35.0f))] = terminalIdentifier;
                 
                 var wireableTerminal = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15.0f, 0.0f)));
-                var ts = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 0.0f)), DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(25.0f, 0.0f)) };
+                var mergedTerminalIndices = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 0.0f)), DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(25.0f, 0.0f)) };
                 // The old (15,0) terminal feeds the merged cluster occupying (15,0) and (25,0) on
                 // the new node.
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, ts, InstrumentUse, wireableTerminal);
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, mergedTerminalIndices, InstrumentUse, wireableTerminal);
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(25.0f, 0.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35.0f, 0.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(25.0f, 0.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35.0f, 0.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15.0f, 50.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 50.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15.0f, 50.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 50.0f))] = terminalIdentifier;
                 
                 WireableTerminal wireableTerminal2 = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(25.0f, 50.0f)));
                 List<int> ts2 = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(25.0f, 50.0f)), DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35.0f, 50.0f)) };
@@ -196,40 +196,40 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 List<string> persistedTerminalMapping = new List<string>(new string[16]);
 
-                string co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 5.0f))] = co;
+                string terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 5.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 5.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 5.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 5.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 5.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 15.0f))).TerminalIdentifier;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 15.0f))).TerminalIdentifier;
                 // The old (0,15) input is persisted under the (0,45) index, matching the shift
                 // used by the acceleration converters.
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 45.0f))] = co;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 45.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 15.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 45.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50.0f, 15.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50.0f, 45.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 25.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 15.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 25.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 15.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 35.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 25.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 35.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 25.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 45.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 35.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 45.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 35.0f))] = terminalIdentifier;
                 
                 var wireableTerminal = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15.0f, 0.0f)));
-                var ts = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 0.0f)), DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(25.0f, 0.0f)) };
+                var mergedTerminalIndices = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 0.0f)), DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(25.0f, 0.0f)) };
                 // The old (15,0) terminal feeds the merged cluster at (15,0) and (25,0), so the
                 // old (25,0) terminal is moved to (35,0) next.
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, ts, InstrumentUse, wireableTerminal);
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, mergedTerminalIndices, InstrumentUse, wireableTerminal);
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(25.0f, 0.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35.0f, 0.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(25.0f, 0.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35.0f, 0.0f))] = terminalIdentifier;
                 
-                co = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15.0f, 50.0f))).TerminalIdentifier;
-                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 50.0f))] = co;
+                terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15.0f, 50.0f))).TerminalIdentifier;
+                persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15.0f, 50.0f))] = terminalIdentifier;
                 
                 
                 // Bottom terminals other than (15,50) have no persisted name, so they receive no

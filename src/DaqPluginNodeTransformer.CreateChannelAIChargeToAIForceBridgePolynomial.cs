@@ -31,20 +31,20 @@ namespace NationalInstruments.DAQmx.Conversion
 				// identifier in the slot for a possibly different hotspot, so wires move to new
 				// positions. Here (0,15) on the call fills the slot of (0,45). If a hotspot has no
 				// terminal, the cast yields null and reading TerminalIdentifier throws.
-				var temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:5))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:5))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:45))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:45))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:15))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:25))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:35))] = temp;
+				var terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:5))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:5))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:45))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:45))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:15))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:25))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:35))] = terminalIdentifier;
 
                 // The two top inputs at (15,0) and (25,0) are combined into one merged cluster and
                 // wired to the call's terminal at (15,0), so the slot for (15,0) is not filled
@@ -58,10 +58,10 @@ namespace NationalInstruments.DAQmx.Conversion
 
 				// The call's (25,0) terminal takes the slot of (35,0), because (25,0) is used by
 				// the merged cluster.
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:0))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:15, Y:50))] = temp;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:0))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:15, Y:50))] = terminalIdentifier;
 
 				// The list index is the position the mapper uses, so a shifted or missing index
 				// sends a wire to the wrong terminal or drops it.
@@ -98,20 +98,20 @@ namespace NationalInstruments.DAQmx.Conversion
 				
 				// Left and right columns move down: call (0,15) fills slot (0,45), and (0,25),
 				// (0,35), (0,45) fill slots (0,15), (0,25), (0,35).
-				var temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:5))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:5))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:45))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:45))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:15))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:25))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:35))] = temp;
+				var terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:5))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:5))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:45))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:45))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:15))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:25))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:35))] = terminalIdentifier;
 
                 // The two top inputs are merged into the cluster at (15,0); this must be awaited
                 // before (25,0) is read into slot (35,0).
@@ -120,16 +120,16 @@ namespace NationalInstruments.DAQmx.Conversion
 				
 				await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(this.Context, chanNameTermIndices, this.InstrumentUse, chanNameInputControlTerminal);
 
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:0))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:15, Y:50))] = temp;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:0))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:15, Y:50))] = terminalIdentifier;
 				// The bottom terminals shift right: call (25,50) fills slot (35,50), and call
 				// (35,50) fills the right-side slot (50,25).
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:50))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:50))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:35, Y:50))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:25))] = temp;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:50))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:50))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:35, Y:50))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:25))] = terminalIdentifier;
 
 				this.Context.TerminalMapping.CreateTerminalMappingForNode(this.InstrumentUse, methodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }
@@ -163,20 +163,20 @@ namespace NationalInstruments.DAQmx.Conversion
 				// filled stay null.
 				var persistedTerminalMapping = new List<string>(new string[16]);
 				
-				var temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:5))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:5))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:45))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:45))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:15))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:25))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:35))] = temp;
+				var terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:5))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:5))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:45))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:45))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:15))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:25))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:35))] = terminalIdentifier;
 
                 // The top inputs at (15,0) and (25,0) are merged into the cluster wired to the
                 // call's (15,0) terminal.
@@ -185,16 +185,16 @@ namespace NationalInstruments.DAQmx.Conversion
 				
 				await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(this.Context, chanNameTermIndices, this.InstrumentUse, chanNameInputControlTerminal);
 
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:0))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:15, Y:50))] = temp;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:0))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:15, Y:50))] = terminalIdentifier;
 				// The call's (25,50) fills slot (35,50) and its (35,50) fills slot (50,25), the
 				// same as in the basic current converter.
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:50))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:50))] = temp;
-				temp = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:35, Y:50))) as Terminal).TerminalIdentifier;
-				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:25))] = temp;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:50))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:50))] = terminalIdentifier;
+				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:35, Y:50))) as Terminal).TerminalIdentifier;
+				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:25))] = terminalIdentifier;
 
 				this.Context.TerminalMapping.CreateTerminalMappingForNode(this.InstrumentUse, methodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }

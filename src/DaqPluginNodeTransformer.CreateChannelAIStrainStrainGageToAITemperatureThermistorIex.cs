@@ -90,9 +90,9 @@ namespace NationalInstruments.DAQmx.Conversion
             /// </summary>
             protected override MethodCall CreateMethodCall()
             {
-                MocCommonMethodCall mocterm = this.Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
-                mocterm.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Create Channel (AI-Temperature-Built-in Sensor).gvi");
-                return mocterm;
+                MocCommonMethodCall methodCall = this.Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Create Channel (AI-Temperature-Built-in Sensor).gvi");
+                return methodCall;
             }
 
             /// <summary>
@@ -137,9 +137,9 @@ namespace NationalInstruments.DAQmx.Conversion
 
             protected override MethodCall CreateMethodCall()
             {
-                MocCommonMethodCall mocterm = this.Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
-                mocterm.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Create Channel (AI-Temperature-RTD).gvi");
-                return mocterm;
+                MocCommonMethodCall methodCall = this.Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Create Channel (AI-Temperature-RTD).gvi");
+                return methodCall;
             }
 
             /// <summary>
@@ -208,9 +208,9 @@ namespace NationalInstruments.DAQmx.Conversion
 
             protected override MethodCall CreateMethodCall()
             {
-                MocCommonMethodCall mocterm = this.Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
-                mocterm.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Create Channel (AI-Temperature-Thermistor-Iex).gvi");
-                return mocterm;
+                MocCommonMethodCall methodCall = this.Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName(@"DAQmx Create Channel (AI-Temperature-Thermistor-Iex).gvi");
+                return methodCall;
             }
         }
     }

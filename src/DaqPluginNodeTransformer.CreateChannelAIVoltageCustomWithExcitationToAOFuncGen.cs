@@ -53,9 +53,9 @@ namespace NationalInstruments.DAQmx.Conversion
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(((double)0), ((double)35)))] = terminalName;
                 // The new terminal at (15,0) receives the merged group. It is looked up before the
                 // join so the two old inputs can be wired into it.
-                var ml1 = methodCallElement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(((double)15), ((double)0))));
+                var mergedClusterTerminal = methodCallElement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(((double)15), ((double)0))));
                 // Old top-edge inputs at (15,0) and (25,0) are combined into the single terminal
-                // ml1. Changing this list changes which old wires end up bundled together.
+                // mergedClusterTerminal. Changing this list changes which old wires end up bundled together.
                 List<int> terminalIndexes1 = new List<int>()
                 {
                     DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(((double)15), ((double)0))), 
@@ -63,7 +63,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 };
                 // This is awaited before any later slot is written, so the join finishes before
                 // the mapping is registered.
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalIndexes1, InstrumentUse, ml1);
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalIndexes1, InstrumentUse, mergedClusterTerminal);
                 // Because two old inputs collapsed into one, the new terminal at (25,0) takes the
                 // old (35,0) slot. Everything on the top edge shifts one place.
                 terminalName = methodCallElement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(((double)25), ((double)0)))).TerminalIdentifier;
@@ -136,13 +136,13 @@ namespace NationalInstruments.DAQmx.Conversion
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(((double)0), ((double)25)))] = terminalName;
                 terminalName = methodCallElement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(((double)0), ((double)45)))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(((double)0), ((double)35)))] = terminalName;
-                var ml1 = methodCallElement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(((double)15), ((double)0))));
+                var mergedClusterTerminal = methodCallElement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(((double)15), ((double)0))));
                 List<int> terminalIndexes1 = new List<int>()
                 {
                     DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(((double)15), ((double)0))), 
                     DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(((double)25), ((double)0)))
                 };
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalIndexes1, InstrumentUse, ml1);
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalIndexes1, InstrumentUse, mergedClusterTerminal);
                 // After the top-edge merge, the new (25,0) terminal takes the old (35,0) slot, as
                 // in the excitation variant.
                 terminalName = methodCallElement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(((double)25), ((double)0)))).TerminalIdentifier;
@@ -200,13 +200,13 @@ namespace NationalInstruments.DAQmx.Conversion
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(((double)0), ((double)35)))] = terminalName;
                 // As in the other converters, the old (15,0) and (25,0) inputs are merged into the
                 // terminal at (15,0).
-                var ml1 = methodCallElement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(((double)15), ((double)0))));
+                var mergedClusterTerminal = methodCallElement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(((double)15), ((double)0))));
                 List<int> terminalIndexes1 = new List<int>()
                 {
                     DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(((double)15), ((double)0))), 
                     DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(((double)25), ((double)0)))
                 };
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalIndexes1, InstrumentUse, ml1);
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalIndexes1, InstrumentUse, mergedClusterTerminal);
                 // Unlike the voltage converters, nothing is mapped to the old (35,0) slot, so that
                 // slot stays null.
                 terminalName = methodCallElement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(((double)15), ((double)50)))).TerminalIdentifier;

@@ -54,11 +54,11 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Two old inputs, at (15, 0) and (25, 0), feed one merged input on the new node at
                 // (15, 0), so they are wired together into a cluster instead of getting separate
                 // entries in the persisted mapping.
-                var origTerminal1 = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(15, 0)));
-                List<int> terminalMappings_too = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(15, 0)), DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(25, 0)) };
+                var mergedClusterTerminal = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(15, 0)));
+                List<int> mergedTerminalIndices = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(15, 0)), DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(25, 0)) };
                 // Both old indices go to the merge helper in one list; only the new terminal found
                 // at (15, 0) receives the combined value.
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalMappings_too, InstrumentUse, origTerminal1);
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, mergedTerminalIndices, InstrumentUse, mergedClusterTerminal);
                 
                 // The new terminal at (25, 0) takes over the old connector at (35, 0), one
                 // position to the left, because the merge above consumed the old (25, 0) slot.
@@ -74,9 +74,9 @@ namespace NationalInstruments.DAQmx.Conversion
                 // The second merge targets the new bottom terminal at (35, 50) but collects the
                 // old right-edge inputs at (50, 15) and (50, 25), so the merged cluster lands on a
                 // different edge than its sources.
-                var origTerminal2 = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(35, 50)));
-                List<int> terminalMappings2_too = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50, 15)), DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50, 25)) };
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalMappings2_too, InstrumentUse, origTerminal2);
+                var mergedClusterTerminal2 = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(35, 50)));
+                List<int> mergedTerminalIndices2 = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50, 15)), DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50, 25)) };
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, mergedTerminalIndices2, InstrumentUse, mergedClusterTerminal2);
 
                 // The mapping is registered only after both merges have been awaited, so the
                 // merged clusters are already wired when the old node's terminals are resolved by
@@ -128,9 +128,9 @@ namespace NationalInstruments.DAQmx.Conversion
                 terminalIdentifier = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 45))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0, 35))] = terminalIdentifier;
                 
-                var origTerminal1 = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(15, 0)));
-                List<int> terminalMappings_too = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(15, 0)), DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(25, 0)) };
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalMappings_too, InstrumentUse, origTerminal1);
+                var mergedClusterTerminal = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(15, 0)));
+                List<int> mergedTerminalIndices = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(15, 0)), DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(25, 0)) };
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, mergedTerminalIndices, InstrumentUse, mergedClusterTerminal);
 
                 // Unlike the rotary-position converter, this one has no second merge: the three
                 // bottom terminals at (15, 50), (25, 50) and (35, 50) each map straight to the old
@@ -186,9 +186,9 @@ namespace NationalInstruments.DAQmx.Conversion
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0, 25))] = terminalIdentifier;
                 terminalIdentifier = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 45))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0, 35))] = terminalIdentifier;
-                var origTerminal1 = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(15, 0)));
-                List<int> terminalMappings_too = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(15, 0)), DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(25, 0)) };
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalMappings_too, InstrumentUse, origTerminal1);
+                var mergedClusterTerminal = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(15, 0)));
+                List<int> mergedTerminalIndices = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(15, 0)), DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(25, 0)) };
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, mergedTerminalIndices, InstrumentUse, mergedClusterTerminal);
 
                 // The new terminal at (25, 0) takes the old (35, 0) connector, the same shift as
                 // in the rotary-position converter.
@@ -197,11 +197,11 @@ namespace NationalInstruments.DAQmx.Conversion
                 terminalIdentifier = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(15, 50))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(15, 50))] = terminalIdentifier;
 
-                var origTerminal2 = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(35, 50)));
+                var mergedClusterTerminal2 = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(35, 50)));
                 // This pairing mixes edges: the old bottom input at (25, 50) and the old
                 // right-edge input at (50, 35) combine into the new terminal at (35, 50).
-                List<int> terminalMappings2_too = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(25, 50)), DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50, 35)) };
-                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalMappings2_too, InstrumentUse, origTerminal2);
+                List<int> mergedTerminalIndices2 = new List<int> { DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(25, 50)), DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(50, 35)) };
+                await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, mergedTerminalIndices2, InstrumentUse, mergedClusterTerminal2);
 
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, newMethodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
             }

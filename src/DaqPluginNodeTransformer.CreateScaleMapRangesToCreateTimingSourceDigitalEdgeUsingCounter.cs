@@ -79,9 +79,9 @@ namespace NationalInstruments.DAQmx.Conversion
             /// </summary>
             protected override MethodCall CreateMethodCall()
             {
-                var mSource = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
-                mSource.Target = GVIMethodCallTargetCreator.CreateQualifiedName("DAQmx Create Scale (Polynomial).gvi");
-                return mSource;
+                var methodCall = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName("DAQmx Create Scale (Polynomial).gvi");
+                return methodCall;
             }
 
             /// <summary>
@@ -126,9 +126,9 @@ namespace NationalInstruments.DAQmx.Conversion
             /// </summary>
             protected override MethodCall CreateMethodCall()
             {
-                var mSource = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
-                mSource.Target = GVIMethodCallTargetCreator.CreateQualifiedName("DAQmx Create Scale (Table).gvi");
-                return mSource;
+                var methodCall = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName("DAQmx Create Scale (Table).gvi");
+                return methodCall;
             }
             /// <summary>
             /// The left and right column shift and the bottom-edge carry-over are the same as the
@@ -172,9 +172,9 @@ namespace NationalInstruments.DAQmx.Conversion
             /// </summary>
             protected override MethodCall CreateMethodCall()
             {
-                var mSource = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
-                mSource.Target = GVIMethodCallTargetCreator.CreateQualifiedName("DAQmx Create Timing Source (Digital Change Detection).gvi");
-                return mSource;
+                var methodCall = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName("DAQmx Create Timing Source (Digital Change Detection).gvi");
+                return methodCall;
             }
             /// <summary>
             /// Unlike the scale converters, this one has no (50, 5) or (0, 45) source terminal. So
@@ -219,9 +219,9 @@ namespace NationalInstruments.DAQmx.Conversion
             /// </summary>
             protected override MethodCall CreateMethodCall()
             {
-                var mSource = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
-                mSource.Target = GVIMethodCallTargetCreator.CreateQualifiedName("DAQmx Create Timing Source (Digital Edge using Counter).gvi");
-                return mSource;
+                var methodCall = Context.VirtualInstrument.CreateNode<MocCommonMethodCall>();
+                methodCall.Target = GVIMethodCallTargetCreator.CreateQualifiedName("DAQmx Create Timing Source (Digital Edge using Counter).gvi");
+                return methodCall;
             }
         }
         #endregion Create Timing Source(Digital Edge Using Counter) Node Converter

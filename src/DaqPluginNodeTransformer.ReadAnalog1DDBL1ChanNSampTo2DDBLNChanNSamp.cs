@@ -31,33 +31,33 @@ namespace NationalInstruments.DAQmx.Conversion
                 // FirstOrDefault returns null and reading TerminalIdentifier throws
                 // NullReferenceException. The new call's terminals must therefore exist before
                 // this method runs.
-                var dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = dumpTerminal;
+                var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
                 // The two points differ on purpose. The new terminal at (0, 15) fills the slot of
                 // the old terminal at (0, 45), so the old wire moves to a different position.
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
                 // On the right side the old terminal at (50, 45) is served by the new terminal at
                 // (50, 15).
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
                 // The new terminal at (50, 25) takes the old slot at (50, 15). Because of this
                 // crossing, the order of the old and new positions cannot be read off one shared
                 // point list.
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminalIdentifier;
 
                 // The mapping is built only after every slot is filled. The list is handed over as
                 // it stands once all seven positions have been set.
@@ -93,28 +93,28 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 var terminalPersistedNames = new List<string>(new string[16]);
 
-                var dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = dumpTerminal;
+                var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
                 // Same remap as the other reads: the new terminal at (0, 15) fills the old slot at
                 // (0, 45).
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
                 // This variant sets no slot for the old terminal at (0, 25). That slot stays null,
                 // and only six positions are mapped.
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
                 // The new terminal at (50, 25) fills the old slot at (50, 15).
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminalIdentifier;
 
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalPersistedNames));
             }
@@ -142,27 +142,27 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 var terminalPersistedNames = new List<string>(new string[16]);
 
-                var dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)))
+                var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)))
                         .TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
                 // The new terminal at (0, 15) fills the old slot at (0, 45).
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
                 // Like the DBL NChan 1Samp variant, this one leaves the old (0, 25) slot null.
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
                 // The new terminal at (50, 25) fills the old slot at (50, 15).
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminalIdentifier;
 
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalPersistedNames));
             }
@@ -190,29 +190,29 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 var terminalPersistedNames = new List<string>(new string[16]);
 
-                var dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = dumpTerminal;
+                var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
                 // The new terminal at (0, 15) fills the old slot at (0, 45), as in the other
                 // reads.
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
                 // The new terminal at (50, 25) fills the old slot at (50, 15).
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminalIdentifier;
 
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalPersistedNames));
             }
@@ -240,28 +240,28 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 var terminalPersistedNames = new List<string>(new string[16]);
 
-                var dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = dumpTerminal;
+                var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
                 // The new terminal at (0, 15) fills the old slot at (0, 45).
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = dumpTerminal;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = terminalIdentifier;
 
-                dumpTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 25))).TerminalIdentifier;
                 // The new terminal at (50, 25) fills the old slot at (50, 15).
-                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = dumpTerminal;
+                terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminalIdentifier;
 
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalPersistedNames));
             }

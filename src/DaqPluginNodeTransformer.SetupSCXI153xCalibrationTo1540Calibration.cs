@@ -34,22 +34,22 @@ namespace NationalInstruments.DAQmx.Conversion
                 // FirstOrDefault returns null when no terminal sits at this hotspot, and reading
                 // TerminalIdentifier then throws, so the target must expose every hotspot listed
                 // here.
-                string sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = sc;
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = sc;
+                string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
                 // From here the rows shift: the terminal at y=15 goes to the index for y=45, and
                 // the terminals at y=25 and y=35 each move up one row.
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))]  = sc;
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))]  = sc;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))]  = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))]  = terminalIdentifier;
 
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))]  = sc;
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = sc;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))]  = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
 
                 // The mapper must be built only after every slot is filled, because it receives
                 // the finished list.
@@ -90,24 +90,24 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // Each listed hotspot must exist on the new call, or the null from FirstOrDefault
                 // throws on TerminalIdentifier.
-                string sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = sc;
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = sc;
+                string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
 
                 // Same row shift as the 153x mapping, plus a sixth left terminal at y=45 that goes
                 // to the index for y=35.
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = sc;
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = sc;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = terminalIdentifier;
 
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = sc;
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = sc;
-                sc = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
-                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = sc;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 25))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 35))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 25))] = terminalIdentifier;
+                terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 45))).TerminalIdentifier;
+                strList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 35))] = terminalIdentifier;
 
                 Context.TerminalMapping.CreateTerminalMappingForNode(InstrumentUse, methodCall, new PersistedNameTerminalMapper(strList));
             }
