@@ -3,7 +3,6 @@ using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using Terminal = NationalInstruments.SourceModel.Terminal;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,19 +30,19 @@ namespace NationalInstruments.DAQmx.Conversion
 				// identifier in the slot for a possibly different hotspot, so wires move to new
 				// positions. Here (0,15) on the call fills the slot of (0,45). If a hotspot has no
 				// terminal, the cast yields null and reading TerminalIdentifier throws.
-				var terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))) as Terminal).TerminalIdentifier;
+				var terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:5))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:5))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:45))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:45))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:15))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:25))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:35))] = terminalIdentifier;
 
                 // The two top inputs at (15,0) and (25,0) are combined into one merged cluster and
@@ -58,9 +57,9 @@ namespace NationalInstruments.DAQmx.Conversion
 
 				// The call's (25,0) terminal takes the slot of (35,0), because (25,0) is used by
 				// the merged cluster.
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:0))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:15, Y:50))] = terminalIdentifier;
 
 				// The list index is the position the mapper uses, so a shifted or missing index
@@ -98,19 +97,19 @@ namespace NationalInstruments.DAQmx.Conversion
 				
 				// Left and right columns move down: call (0,15) fills slot (0,45), and (0,25),
 				// (0,35), (0,45) fill slots (0,15), (0,25), (0,35).
-				var terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))) as Terminal).TerminalIdentifier;
+				var terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:5))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:5))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:45))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:45))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:15))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:25))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:35))] = terminalIdentifier;
 
                 // The two top inputs are merged into the cluster at (15,0); this must be awaited
@@ -120,15 +119,15 @@ namespace NationalInstruments.DAQmx.Conversion
 				
 				await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(this.Context, chanNameTermIndices, this.InstrumentUse, chanNameInputControlTerminal);
 
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:0))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:15, Y:50))] = terminalIdentifier;
 				// The bottom terminals shift right: call (25,50) fills slot (35,50), and call
 				// (35,50) fills the right-side slot (50,25).
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:50))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:50))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:50))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:35, Y:50))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:35, Y:50))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:25))] = terminalIdentifier;
 
 				this.Context.TerminalMapping.CreateTerminalMappingForNode(this.InstrumentUse, methodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));
@@ -163,19 +162,19 @@ namespace NationalInstruments.DAQmx.Conversion
 				// filled stay null.
 				var persistedTerminalMapping = new List<string>(new string[16]);
 				
-				var terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))) as Terminal).TerminalIdentifier;
+				var terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:5))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:5))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:5))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:15))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:45))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:50, Y:15))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:45))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:25))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:15))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:35))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:25))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:45))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:35))] = terminalIdentifier;
 
                 // The top inputs at (15,0) and (25,0) are merged into the cluster wired to the
@@ -185,15 +184,15 @@ namespace NationalInstruments.DAQmx.Conversion
 				
 				await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(this.Context, chanNameTermIndices, this.InstrumentUse, chanNameInputControlTerminal);
 
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:0))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:0))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:15, Y:50))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:15, Y:50))] = terminalIdentifier;
 				// The call's (25,50) fills slot (35,50) and its (35,50) fills slot (50,25), the
 				// same as in the basic current converter.
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:50))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:25, Y:50))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:35, Y:50))] = terminalIdentifier;
-				terminalIdentifier = (methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:35, Y:50))) as Terminal).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:35, Y:50))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:50, Y:25))] = terminalIdentifier;
 
 				this.Context.TerminalMapping.CreateTerminalMappingForNode(this.InstrumentUse, methodCall, new PersistedNameTerminalMapper(persistedTerminalMapping));

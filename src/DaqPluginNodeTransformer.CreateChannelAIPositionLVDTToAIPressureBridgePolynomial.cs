@@ -8,7 +8,6 @@ using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using Terminal = NationalInstruments.SourceModel.Terminal;
 using NationalInstruments.VI;
 
 namespace NationalInstruments.DAQmx.Conversion
@@ -33,19 +32,19 @@ namespace NationalInstruments.DAQmx.Conversion
                 // NullReferenceException is thrown.
                 string id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(0f, 5f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(50f, 5f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(0f, 15f));
                 }).TerminalIdentifier;
                 // The old and new layouts differ here. The new terminal at (0,15) takes the old
@@ -54,13 +53,13 @@ namespace NationalInstruments.DAQmx.Conversion
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(50f, 15f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(0f, 25f));
                 }).TerminalIdentifier;
                 // The left column shifts down by one step. New (0,25), (0,35) and (0,45) take the
@@ -68,13 +67,13 @@ namespace NationalInstruments.DAQmx.Conversion
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(0f, 35f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(0f, 45f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = id;
@@ -82,7 +81,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // the merge call and not stored in the mapping.
                 WireableTerminal terminalOut = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(15f, 0f));
                 });
                 // The old terminals at (15,0) and (25,0) are merged into the single new terminal
@@ -96,7 +95,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalsToWireTogether, InstrumentUse, terminalOut);
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(25f, 0f));
                 }).TerminalIdentifier;
                 // After the merge, new (25,0) takes the old (35,0) slot, and new (35,0) takes the
@@ -104,19 +103,19 @@ namespace NationalInstruments.DAQmx.Conversion
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35f, 0f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(35f, 0f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 35f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(15f, 50f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15f, 50f))] = id;
                 terminalOut = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(25f, 50f));
                 });
                 // The old bottom terminals at (25,50) and (35,50) merge into the new terminal at
@@ -178,19 +177,19 @@ namespace NationalInstruments.DAQmx.Conversion
                 List<string> persistedTerminalMapping = new List<string>(new string[16]);
                 string id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(0f, 5f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(50f, 5f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(0f, 15f));
                 }).TerminalIdentifier;
                 // New (0,15) takes the old (0,45) slot, and new (50,15) takes the old (50,45)
@@ -198,13 +197,13 @@ namespace NationalInstruments.DAQmx.Conversion
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(50f, 15f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(0f, 25f));
                 }).TerminalIdentifier;
                 // The left column shifts down by one step. New (0,25), (0,35) and (0,45) take the
@@ -212,13 +211,13 @@ namespace NationalInstruments.DAQmx.Conversion
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(0f, 35f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(0f, 45f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = id;
@@ -234,26 +233,26 @@ namespace NationalInstruments.DAQmx.Conversion
                 await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(Context, terminalsToWireTogether, InstrumentUse, terminalOut);
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(25f, 0f));
                 }).TerminalIdentifier;
                 // New (25,0) takes the old (35,0) slot, and new (35,0) takes the old (50,35) slot.
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35f, 0f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(35f, 0f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 35f))] = id;
                 id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(15f, 50f));
                 }).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15f, 50f))] = id;
                 terminalOut = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
-                    SMPoint hotspot = ((Terminal)t).Hotspot;
+                    SMPoint hotspot = t.Hotspot;
                     return hotspot.Equals(new SMPoint(25f, 50f));
                 });
                 // The old bottom terminals at (25,50) and (35,50) merge into new (25,50).

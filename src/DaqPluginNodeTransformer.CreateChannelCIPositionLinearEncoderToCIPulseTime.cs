@@ -6,7 +6,6 @@ using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using Terminal = NationalInstruments.SourceModel.Terminal;
 
 namespace NationalInstruments.DAQmx.Conversion
 {
@@ -28,25 +27,25 @@ namespace NationalInstruments.DAQmx.Conversion
 				// The cast is applied to the result of FirstOrDefault. If no terminal sits exactly
 				// at this hotspot, the result is null and reading TerminalIdentifier throws, so
 				// every listed hotspot must exist on the method call.
-				string terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f)))).TerminalIdentifier;
+				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
 				// The slots follow the new node's layout, not the old one. The terminal found at
 				// (0,15) is stored in the slot that GetTerminalIndex gives for (0,45). Swapping
 				// either point would route a wire to the wrong input.
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
 				// Left-side terminals shift one row up in slot order: (0,25) goes to the (0,15)
 				// slot, (0,35) to (0,25) and (0,45) to (0,35). Keep the pairs together if the
 				// layout changes.
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 45f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 45f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier;
 				// The error input sits at (15,0). It may be null if no terminal has that hotspot,
 				// and it is passed on as is.
@@ -64,13 +63,13 @@ namespace NationalInstruments.DAQmx.Conversion
 				await DAQmxConversionHelpers.WireTogetherMergedClusterAsync(base.Context, mergedTerminalIndices, base.InstrumentUse, mergedClusterTerminal);
 				// The terminal at hotspot (25,0) is also one of the merged error indices above,
 				// yet it is still mapped to the slot for (50,15).
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(25f, 0f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(25f, 0f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 15f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(15f, 50f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(15f, 50f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15f, 50f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(25f, 50f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(25f, 50f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(25f, 50f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(35f, 50f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(35f, 50f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(35f, 50f))] = terminalIdentifier;
 				// The mapping is built only after every slot, including the one set after the
 				// merge, has been filled. A slot written later would not be seen.
@@ -99,21 +98,21 @@ namespace NationalInstruments.DAQmx.Conversion
 				List<string> persistedTerminalMapping = new List<string>(new string[16]);
 				// A missing terminal at any of these hotspots makes the cast result null and the
 				// identifier read throw.
-				string terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f)))).TerminalIdentifier;
+				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
 				// The same row shift as the other channel nodes applies here: the terminal at
 				// (0,15) is stored in the (0,45) slot.
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 45f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 45f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier;
 				WireableTerminal mergedClusterTerminal = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(15f, 0f)));
 				// This node merges only two error indices, (15,0) and (25,0), unlike the
@@ -147,21 +146,21 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 				MethodCall methodCall = this.MethodCall;
 				List<string> persistedTerminalMapping = new List<string>(new string[16]);
-				string terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f)))).TerminalIdentifier;
+				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
 				// The terminal at (0,15) goes to the (0,45) slot, and the following left-side
 				// terminals each move one row up, matching the other channel nodes.
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 45f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 45f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier;
 				WireableTerminal mergedClusterTerminal = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(15f, 0f)));
 				List<int> mergedTerminalIndices = new List<int>

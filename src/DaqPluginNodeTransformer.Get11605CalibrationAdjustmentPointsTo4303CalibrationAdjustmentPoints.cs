@@ -5,7 +5,6 @@ using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using Terminal = NationalInstruments.SourceModel.Terminal;
 using System;
 using System.ComponentModel.Composition;
 using System.Linq;
@@ -53,21 +52,21 @@ namespace NationalInstruments.DAQmx.Conversion
                 // match these points exactly.
                 var terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 15)))
                         .TerminalIdentifier;
                 // The new call's terminal at hotspot (0, 15) goes into the slot that
                 // GetTerminalIndex gives for (0, 45). The lookup point and the slot point differ
@@ -78,7 +77,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 15)))
                         .TerminalIdentifier;
                 // The output at (50, 15) on the new call is stored under the index for (50, 45).
                 // Keep this pair in step with the (0, 15) to (0, 45) pair above when editing.
@@ -87,7 +86,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 25)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 25)))
                         .TerminalIdentifier;
                 // The output at (50, 25) on the new call is stored under the index for (50, 15).
                 // If the lookup point and the slot point were made equal here, the old wire would
@@ -129,21 +128,21 @@ namespace NationalInstruments.DAQmx.Conversion
                 // reading TerminalIdentifier throws.
                 var terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 15)))
                         .TerminalIdentifier;
                 // The terminal at (0, 15) on the new call fills the slot of old position (0, 45).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] =
@@ -151,7 +150,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 15)))
                         .TerminalIdentifier;
                 // The terminal at (50, 15) fills the slot of old position (50, 45).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] =
@@ -159,7 +158,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 25)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 25)))
                         .TerminalIdentifier;
                 // The terminal at (50, 25) fills the slot of old position (50, 15).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] =
@@ -195,21 +194,21 @@ namespace NationalInstruments.DAQmx.Conversion
                 var inputAndOutputTerminalName = new string[16];
                 var terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 15)))
                         .TerminalIdentifier;
                 // The terminal at (0, 15) fills the slot of old position (0, 45).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] =
@@ -217,7 +216,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 15)))
                         .TerminalIdentifier;
                 // The terminal at (50, 15) fills the slot of old position (50, 45).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] =
@@ -225,7 +224,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 25)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 25)))
                         .TerminalIdentifier;
                 // The terminal at (50, 25) fills the slot of old position (50, 15).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] =
@@ -261,21 +260,21 @@ namespace NationalInstruments.DAQmx.Conversion
                 var inputAndOutputTerminalName = new string[16];
                 var terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 15)))
                         .TerminalIdentifier;
                 // The terminal at (0, 15) fills the slot of old position (0, 45).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] =
@@ -283,7 +282,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 15)))
                         .TerminalIdentifier;
                 // The terminal at (50, 15) fills the slot of old position (50, 45).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] =
@@ -291,7 +290,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 25)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 25)))
                         .TerminalIdentifier;
                 // The terminal at (50, 25) fills the slot of old position (50, 15).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] =
@@ -327,21 +326,21 @@ namespace NationalInstruments.DAQmx.Conversion
                 var inputAndOutputTerminalName = new string[16];
                 var terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 15)))
                         .TerminalIdentifier;
                 // The terminal at (0, 15) fills the slot of old position (0, 45).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] =
@@ -349,7 +348,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 15)))
                         .TerminalIdentifier;
                 // The terminal at (50, 15) fills the slot of old position (50, 45).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] =
@@ -357,7 +356,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 25)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 25)))
                         .TerminalIdentifier;
                 // The terminal at (50, 25) fills the slot of old position (50, 15).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] =
@@ -393,21 +392,21 @@ namespace NationalInstruments.DAQmx.Conversion
                 var inputAndOutputTerminalName = new string[16];
                 var terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 5)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 5)))
                         .TerminalIdentifier;
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
                 terminalName;
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(0, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(0, 15)))
                         .TerminalIdentifier;
                 // The terminal at (0, 15) fills the slot of old position (0, 45).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] =
@@ -415,7 +414,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 15)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 15)))
                         .TerminalIdentifier;
                 // The terminal at (50, 15) fills the slot of old position (50, 45).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] =
@@ -423,7 +422,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 terminalName = methodCall.Terminals.
                     FirstOrDefault(
-                        t => (t as Terminal).Hotspot.Equals(new SMPoint(50, 25)))
+                        t => t.Hotspot.Equals(new SMPoint(50, 25)))
                         .TerminalIdentifier;
                 // The terminal at (50, 25) fills the slot of old position (50, 15).
                 inputAndOutputTerminalName[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] =

@@ -11,7 +11,6 @@ using NationalInstruments.Conversion.Classic.Heap;
 using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.SourceModel;
-using Terminal = NationalInstruments.SourceModel.Terminal;
 using NationalInstruments.VI.SourceModel;
 namespace NationalInstruments.DAQmx.Conversion
 {
@@ -33,23 +32,23 @@ namespace NationalInstruments.DAQmx.Conversion
 				// Every hotspot looked up here must exist on the new call's terminals.
 				// FirstOrDefault yields null when none matches, and reading TerminalIdentifier
 				// through that null throws, so the whole conversion of this node fails.
-				string terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f)))).TerminalIdentifier;
+				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
 				// The terminal found at (0,15) on the new call goes into the slot computed for
 				// (0,45), not (0,15). Old and new connector positions differ here, so both points
 				// must change together.
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
 				// In the same way, the new call's (50,15) terminal fills the slot for (50,45).
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 25f))).TerminalIdentifier;
 				// The new call's (50,25) terminal fills the slot for (50,15). That slot is free,
 				// because the (50,15) terminal was already placed at (50,45) above.
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 15f))] = terminalIdentifier;
@@ -90,20 +89,20 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 				MethodCall methodCall = base.MethodCall;
 				List<string> terminalNamesByIndex = new List<string>(new string[16]);
-				string terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f)))).TerminalIdentifier;
+				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
 				// As in the other converters, (0,15) on the new call maps to the old slot at
 				// (0,45).
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
 				// The new call's (50,15) terminal maps to the old slot at (50,45).
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 25f))).TerminalIdentifier;
 				// The new call's (50,25) terminal maps to the old slot at (50,15).
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 15f))] = terminalIdentifier;
 				base.Context.TerminalMapping.CreateTerminalMappingForNode(base.InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalNamesByIndex));
@@ -139,18 +138,18 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 				MethodCall methodCall = base.MethodCall;
 				List<string> terminalNamesByIndex = new List<string>(new string[16]);
-				string terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f)))).TerminalIdentifier;
+				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
 				// The new call's (0,15) terminal fills the old (0,45) slot.
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 25f))).TerminalIdentifier;
 				// The new call's (50,25) terminal fills the old (50,15) slot, which is left free
 				// by the line above.
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 15f))] = terminalIdentifier;
@@ -187,20 +186,20 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 				MethodCall methodCall = base.MethodCall;
 				List<string> terminalNamesByIndex = new List<string>(new string[16]);
-				string terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f)))).TerminalIdentifier;
+				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
 				// The new call's (0,15) terminal fills the old (0,45) slot.
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 25f))).TerminalIdentifier;
 				// The new call's (50,25) terminal fills the old (50,15) slot.
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 15f))] = terminalIdentifier;
 				base.Context.TerminalMapping.CreateTerminalMappingForNode(base.InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalNamesByIndex));
@@ -236,20 +235,20 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 				MethodCall methodCall = base.MethodCall;
 				List<string> terminalNamesByIndex = new List<string>(new string[16]);
-				string terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f)))).TerminalIdentifier;
+				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
 				// The new call's (0,15) terminal fills the old (0,45) slot.
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier;
-				terminalIdentifier = ((Terminal)methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 25f)))).TerminalIdentifier;
+				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 25f))).TerminalIdentifier;
 				// The new call's (50,25) terminal fills the old (50,15) slot.
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 15f))] = terminalIdentifier;
 				base.Context.TerminalMapping.CreateTerminalMappingForNode(base.InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalNamesByIndex));
