@@ -25,7 +25,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
                 // Sixteen null slots up front so the indexer can assign any old terminal slot
                 // directly; slots never assigned stay null in the mapper.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 List<int> addMethodWireList;
 
                 // The hotspot at (0, 5) on the old node maps to the same hotspot on the new call,

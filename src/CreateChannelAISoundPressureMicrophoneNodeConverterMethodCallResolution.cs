@@ -42,7 +42,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 List<int> addMethodWireList;
 
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;

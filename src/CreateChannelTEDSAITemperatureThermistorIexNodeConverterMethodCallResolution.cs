@@ -26,7 +26,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
                 // Sixteen null slots, one per terminal index; any slot not assigned below stays
                 // null in the mapper.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string terminalIdentifier;
 

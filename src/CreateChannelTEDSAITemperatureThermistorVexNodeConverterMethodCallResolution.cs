@@ -43,7 +43,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall methodCall = MethodCall;
                 // Sixteen slots, one per terminal index; slots that are never assigned stay null.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string terminalIdentifier;
 

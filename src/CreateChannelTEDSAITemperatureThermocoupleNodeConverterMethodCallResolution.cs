@@ -37,7 +37,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall methodCall = MethodCall;
                 // Sixteen slots; unassigned ones stay null.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string terminalIdentifier;
 

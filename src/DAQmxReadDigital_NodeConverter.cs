@@ -27,7 +27,7 @@ public override async Task ConfigureMethodCallAsync()
     
     // Sixteen slots, all null at first. Positions that are never assigned below stay null, so they
     // map to no terminal.
-    List<string> terminals = new List<string>(new string[16]);
+    List<string> terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
     // The new call must have a terminal at exactly this hotspot. If it has none, FirstOrDefault
     // returns null and reading TerminalIdentifier throws a NullReferenceException.
     string name1 = target.Terminals.FirstOrDefault(
@@ -89,7 +89,7 @@ public override async Task ConfigureMethodCallAsync()
 {
     var target = MethodCall;
     
-    List<string> terminals = new List<string>(new string[16]);
+    List<string> terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
     string name1 = target.Terminals.FirstOrDefault(
     t=>t.Hotspot.Equals(new SMPoint(0,5))).TerminalIdentifier;
     terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = name1;
@@ -136,7 +136,7 @@ public override async Task ConfigureMethodCallAsync()
 {
     var target = MethodCall;
     
-    List<string> terminals = new List<string>(new string[16]);
+    List<string> terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
     string name1 = target.Terminals.FirstOrDefault(
     t=>t.Hotspot.Equals(new SMPoint(0,5))).TerminalIdentifier;
     terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = name1;
@@ -183,7 +183,7 @@ public override async Task ConfigureMethodCallAsync()
 {
     var target = MethodCall;
     
-    List<string> terminals = new List<string>(new string[16]);
+    List<string> terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
     string name1 = target.Terminals.FirstOrDefault(
     t=>t.Hotspot.Equals(new SMPoint(0,5))).TerminalIdentifier;
     terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = name1;
@@ -234,7 +234,7 @@ public override async Task ConfigureMethodCallAsync()
 {
     var target = MethodCall;
     
-    List<string> terminals = new List<string>(new string[16]);
+    List<string> terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
     string name1 = target.Terminals.FirstOrDefault(
     t=>t.Hotspot.Equals(new SMPoint(0,5))).TerminalIdentifier;
     terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = name1;

@@ -40,7 +40,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
                 // There are 16 slots, all null to start. Only the slots set below get filled, so
                 // old terminals at any other position get no mapped name.
-                var updatedTerminalMap = new List<string>(new string[16]);
+                var updatedTerminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Matching is by exact hotspot equality. If the new call has no terminal at the
                 // queried point, FirstOrDefault returns null, and reading TerminalIdentifier from
@@ -91,7 +91,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var updatedTerminalMap = new List<string>(new string[16]);
+                var updatedTerminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 updatedTerminalMap[GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 updatedTerminalMap[GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -130,7 +130,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var updatedTerminalMap = new List<string>(new string[16]);
+                var updatedTerminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 updatedTerminalMap[GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 updatedTerminalMap[GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -161,7 +161,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var updatedTerminalMap = new List<string>(new string[16]);
+                var updatedTerminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 updatedTerminalMap[GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 updatedTerminalMap[GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -191,7 +191,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var updatedTerminalMap = new List<string>(new string[16]);
+                var updatedTerminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 updatedTerminalMap[GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 updatedTerminalMap[GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -222,7 +222,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var updatedTerminalMap = new List<string>(new string[16]);
+                var updatedTerminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 updatedTerminalMap[GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 updatedTerminalMap[GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

@@ -54,7 +54,7 @@ namespace NationalInstruments.DAQmx.Conversion
             // old-node hotspot, and the string placed there is the identifier of the new call's
             // terminal that the old terminal's wiring moves to. Slots left null are old terminals
             // that get no mapping.
-            List<string> persistedNames = new List<string>(new string[16]);
+            List<string> persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
             // FirstOrDefault returns null when no terminal sits at the hotspot, and the next line
             // then dereferences it, so every hotspot here must exist on the target call's
@@ -134,7 +134,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
             // Same 16-slot layout as the 4204 conversion, with the same point-to-slot pairs minus
             // (15, 0).
-            List<string> persistedNames = new List<string>(new string[16]);
+            List<string> persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
             var currentCal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
             persistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = currentCal.TerminalIdentifier;
@@ -200,7 +200,7 @@ namespace NationalInstruments.DAQmx.Conversion
             MethodCall methodCall = this.MethodCall;
 
             // Same pairs as the 4220 conversion; keep the two in step if one changes.
-            List<string> persistedNames = new List<string>(new string[16]);
+            List<string> persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
             var currentCal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
             persistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = currentCal.TerminalIdentifier;
@@ -266,7 +266,7 @@ namespace NationalInstruments.DAQmx.Conversion
             MethodCall methodCall = this.MethodCall;
 
             // Only five terminals are mapped; the other eleven slots stay null.
-            List<string> persistedNames = new List<string>(new string[16]);
+            List<string> persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
             var currentCal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
             persistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = currentCal.TerminalIdentifier;
@@ -333,7 +333,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall methodCall = this.MethodCall;
 
-                List<string> persistedNames = new List<string>(new string[16]);
+                List<string> persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var device = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
                 // New (0, 5) fills the old (0, 15) slot, and new (50, 5) fills old (50, 15), so

@@ -30,7 +30,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				var methodCall = MethodCall;
 				// The list has 16 null entries, one per slot that GetTerminalIndex can return.
 				// Slots that are never assigned stay null and get no terminal from the old node.
-				var terminalIdentifiers = new List<string>(new string[16]);
+				var terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// Each lookup expects the old node to have a terminal at exactly this hotspot,
 				// since SMPoint equality is exact. If none matches, FirstOrDefault returns null
 				// and reading TerminalIdentifier throws, so the old connector layout is a
@@ -102,7 +102,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()	//Quiet Warning CS1998: This async method lacks 'await' operators and will run synchronously
 			{
 				var methodCall = MethodCall;
-				var terminalIdentifiers = new List<string>(new string[16]);
+				var terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// This follows the same remapping as the 4309 resolution: two terminals keep their
 				// position, and (0, 15), (50, 15) and (0, 25) move to (0, 45), (50, 45) and (0,
 				// 15).
@@ -166,7 +166,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()	//Quiet Warning CS1998: This async method lacks 'await' operators and will run synchronously
 			{
 				var methodCall = MethodCall;
-				var terminalIdentifiers = new List<string>(new string[16]);
+				var terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// This starts like the 4309 and 4310 mappings, with one extra terminal at (0, 35).
 				var transformedTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0, 5.0))).TerminalIdentifier;
 				terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0, 5.0))] = transformedTerminalIdentifier;
@@ -229,7 +229,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()	//Quiet Warning CS1998: This async method lacks 'await' operators and will run synchronously
 			{
 				var methodCall = MethodCall;
-				var terminalIdentifiers = new List<string>(new string[16]);
+				var terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// This uses the same five-terminal remapping as the 4309 and 4310 resolutions.
 				var transformedTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0, 5.0))).TerminalIdentifier;
 				terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0, 5.0))] = transformedTerminalIdentifier;
@@ -289,7 +289,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()	//Quiet Warning CS1998: This async method lacks 'await' operators and will run synchronously
 			{
 				var methodCall = MethodCall;
-				var terminalIdentifiers = new List<string>(new string[16]);
+				var terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// This variant maps seven terminals. The first five follow the shared pattern, and
 				// the last two continue the upward shift of the left column.
 				var transformedTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0, 5.0))).TerminalIdentifier;

@@ -23,7 +23,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // The list must hold exactly 16 slots, one per connector position;
                 // GetTerminalIndex maps a hotspot to its slot, and any slot left null is a
                 // position the old node did not use.
-                var terminals = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var terminals = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 MethodCall methodCall = MethodCall;
 
@@ -76,7 +76,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 // Sixteen slots, indexed through GetTerminalIndex, the same as in the other
                 // adjustment converters.
-                var terminals = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var terminals = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
                 
                 MethodCall methodCall = MethodCall;
 
@@ -114,7 +114,7 @@ namespace NationalInstruments.DAQmx.Conversion
             /// <inheritdoc/>
             public async override Task ConfigureMethodCallAsync()
             {
-                var terminals = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var terminals = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 MethodCall methodCall = MethodCall;
 
@@ -153,7 +153,7 @@ namespace NationalInstruments.DAQmx.Conversion
             /// <inheritdoc/>
             public async override Task ConfigureMethodCallAsync()
             {
-                var terminals = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var terminals = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 MethodCall methodCall = MethodCall;
 
@@ -190,7 +190,7 @@ namespace NationalInstruments.DAQmx.Conversion
             /// <inheritdoc/>
             public async override Task ConfigureMethodCallAsync()
             {
-                var terminals = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var terminals = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 MethodCall methodCall = MethodCall;
 

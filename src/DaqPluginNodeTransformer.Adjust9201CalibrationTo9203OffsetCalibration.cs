@@ -41,7 +41,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // inputs below the first row moved to new positions.
                 var mc = MethodCall;
                 // Create a list of terminal identifiers, where the index is the terminal index.
-                var newTerminalIds = new List<string>(new string[16]);
+                var newTerminalIds = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Terminals are matched by exact hotspot equality, so the point must match the
                 // node's terminal position exactly. If no terminal sits there, FirstOrDefault
                 // yields null and reading TerminalIdentifier on the next statement throws.
@@ -114,7 +114,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // converters. A change to one layout should be checked against the others.
                 var mc = MethodCall;
                 // Create a list of terminal identifiers, where the index is the terminal index.
-                var newTerminalIds = new List<string>(new string[16]);
+                var newTerminalIds = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var term1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 5f)));
                 newTerminalIds[
@@ -176,7 +176,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // step only if edited together.
                 var mc = MethodCall;
                 // Create a list of terminal identifiers, where the index is the terminal index.
-                var newTerminalIds = new List<string>(new string[16]);
+                var newTerminalIds = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var term1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 5f)));
                 newTerminalIds[
@@ -235,7 +235,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // sixth follows.
                 var mc = MethodCall;
                 // Create a list of terminal identifiers, where the index is the terminal index.
-                var newTerminalIds = new List<string>(new string[16]);
+                var newTerminalIds = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var term1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 5f)));
                 newTerminalIds[
@@ -302,7 +302,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // indexed assignment throws.
                 var mc = MethodCall;
                 // Create a list of terminal identifiers, where the index is the terminal index.
-                var newTerminalIds = new List<string>(new string[16]);
+                var newTerminalIds = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var term1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(
                     0f, 5f)));
                 newTerminalIds[

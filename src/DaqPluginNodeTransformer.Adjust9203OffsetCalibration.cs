@@ -23,7 +23,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			MethodCall node = MethodCall;
 			// Sixteen null slots, one per possible connector index; positions with no assignment
 			// stay null.
-			List<string> mappings = new List<string>(new string[16]);
+			List<string> mappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 			// FirstOrDefault yields null when no terminal sits at this hotspot, so
 			// TerminalIdentifier then throws; every listed hotspot must exist on the call.
 			string value = node.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;

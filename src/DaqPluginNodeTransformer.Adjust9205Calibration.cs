@@ -35,7 +35,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 			MethodCall node = MethodCall;
 			// Sixteen slots, one per connector index; unassigned slots stay null.
-			List<string> mappings = new List<string>(new string[16]);
+			List<string> mappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 			string value = node.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
 			mappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = value;
 			value = node.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

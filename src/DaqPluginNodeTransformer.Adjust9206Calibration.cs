@@ -35,7 +35,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 			MethodCall node = MethodCall;
 			// Sixteen slots indexed by connector position; slots with no assignment stay null.
-			List<string> mappings = new List<string>(new string[16]);
+			List<string> mappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 			// A missing hotspot makes FirstOrDefault return null and the TerminalIdentifier access
 			// throw.
 			string value = node.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;

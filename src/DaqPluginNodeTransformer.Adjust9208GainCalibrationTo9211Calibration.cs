@@ -29,7 +29,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // must fall in 0..15 or the setters throw ArgumentOutOfRangeException. Slots that
                 // no line assigns stay null in the mapping. If two old hotspots ever gave the same
                 // index, the later assignment would replace the earlier one.
-                List<string> persistedNameMappings = new List<string>(new string[16]);
+                List<string> persistedNameMappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // The index comes from the hotspot on the old node, but the identifier comes from
                 // the terminal at that position on the new method call. Each line pairs one old
@@ -87,7 +87,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = this.MethodCall;
 
-                List<string> persistedNameMappings = new List<string>(new string[16]);
+                List<string> persistedNameMappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 persistedNameMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedNameMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -136,7 +136,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = this.MethodCall;
 
-                List<string> persistedNameMappings = new List<string>(new string[16]);
+                List<string> persistedNameMappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 persistedNameMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedNameMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -187,7 +187,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = this.MethodCall;
 
-                List<string> persistedNameMappings = new List<string>(new string[16]);
+                List<string> persistedNameMappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 persistedNameMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedNameMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -234,7 +234,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = this.MethodCall;
 
-                List<string> persistedNameMappings = new List<string>(new string[16]);
+                List<string> persistedNameMappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 persistedNameMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedNameMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

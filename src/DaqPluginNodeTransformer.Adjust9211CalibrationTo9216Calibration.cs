@@ -25,7 +25,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // There are 16 null slots indexed by GetTerminalIndex. Any slot not assigned below
                 // stays null and is passed to the mapper as null.
-                var terminalIdentifiers = new List<string>(new string[16]);
+                var terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when no terminal sits exactly at this hotspot, and
                 // reading TerminalIdentifier on it then throws. Every listed hotspot must
                 // therefore exist on the method call. The match uses SMPoint.Equals on float
@@ -79,7 +79,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalIdentifiers = new List<string>(new string[16]);
+                var terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // This throws if no terminal on the method call sits exactly at (0,5).
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
@@ -126,7 +126,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalIdentifiers = new List<string>(new string[16]);
+                var terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
@@ -176,7 +176,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalIdentifiers = new List<string>(new string[16]);
+                var terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
@@ -220,7 +220,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalIdentifiers = new List<string>(new string[16]);
+                var terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;

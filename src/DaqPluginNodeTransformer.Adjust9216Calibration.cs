@@ -28,7 +28,7 @@ namespace NationalInstruments.DAQmx.Conversion
         		var methodCall = MethodCall;
         		// Sixteen slots, all null at first, so every connector-pane index has a slot and
         		// any position not assigned below stays null.
-        		var terminalIdentifiers = new List<string>( new string[16]);
+        		var terminalIdentifiers = new List<string>( new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
         		// The terminal is found by its hotspot on the new node; if no terminal sits at
         		// this point, FirstOrDefault gives null and reading TerminalIdentifier on the next
         		// line throws.

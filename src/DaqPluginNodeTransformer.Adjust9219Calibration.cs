@@ -52,7 +52,7 @@ namespace NationalInstruments.DAQmx.Conversion
         		// searched here are those of the 9219 routine.
         		var methodCall = MethodCall;
         		// Sixteen null slots; positions not filled below stay null in the mapping.
-        		var terminalIdentifiers = new List<string>( new string[16]);
+        		var terminalIdentifiers = new List<string>( new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
         		// Lookup is by hotspot; a missing terminal yields null and the following line
         		// throws on TerminalIdentifier.
         		var terminal0 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0F,5F)));

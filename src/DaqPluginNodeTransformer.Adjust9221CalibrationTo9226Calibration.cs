@@ -33,7 +33,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen null entries, one per position GetTerminalIndex can return. The list
                 // must be pre-sized because the code assigns by index; Add would put names in the
                 // wrong slots. Slots that are never assigned stay null.
-                var names = new List<string>(new string[16]);
+                var names = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Precondition: the new call must have a terminal at every hotspot queried here.
                 // If one is missing, FirstOrDefault returns null and reading TerminalIdentifier
                 // throws NullReferenceException.
@@ -106,7 +106,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = this.MethodCall;
-                var names = new List<string>(new string[16]);
+                var names = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var topLeft = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 names[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = topLeft;
 
@@ -161,7 +161,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = this.MethodCall;
-                var names = new List<string>(new string[16]);
+                var names = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var topLeft = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 names[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = topLeft;
 
@@ -214,7 +214,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = this.MethodCall;
-                var names = new List<string>(new string[16]);
+                var names = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var topLeft = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 names[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = topLeft;
 
@@ -268,7 +268,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = this.MethodCall;
-                var names = new List<string>(new string[16]);
+                var names = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var topLeft = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 names[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = topLeft;
 

@@ -41,7 +41,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // terminal identifier for that position; it starts with 16 null slots so each
                 // index can be assigned directly, and GetTerminalIndex must return a value from 0
                 // to 15 or the assignment throws ArgumentOutOfRangeException.
-                var persistedNames = new List<string>(new string[16]);
+                var persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // If the new call has no terminal at this hotspot, FirstOrDefault returns null and
                 // reading TerminalIdentifier throws NullReferenceException, so the target
                 // routine's connector must expose every hotspot read here.
@@ -106,7 +106,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var persistedNames = new List<string>(new string[16]);
+                var persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Same positional mapping as the 9226 resolution: a null result throws when a
                 // hotspot is missing on the new call.
                 string name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -166,7 +166,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var persistedNames = new List<string>(new string[16]);
+                var persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = name;
                 name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -221,7 +221,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var persistedNames = new List<string>(new string[16]);
+                var persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = name;
                 name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -276,7 +276,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var persistedNames = new List<string>(new string[16]);
+                var persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = name;
                 name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

@@ -36,7 +36,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // The list is sized to 16 null entries so GetTerminalIndex can assign by index
                 // without growing it. Every index it returns must fall in 0..15, and any slot left
                 // unassigned stays null in the mapper.
-                var namesForTerminals = new List<string>(new string[16]);
+                var namesForTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when no terminal sits at this hotspot, and reading
                 // TerminalIdentifier then throws. The target routine must expose a terminal at
                 // every point looked up here.
@@ -110,7 +110,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // The 9232 layout uses the same 16-slot list and the same position remap as the
                 // 9231, 9234 gain and 9238 resolutions.
-                var namesForTerminals = new List<string>(new string[16]);
+                var namesForTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var newTerminalId = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 namesForTerminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = newTerminalId;
 
@@ -167,7 +167,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // The terminal remap here is the same as for the 9232. Keep them in step if the
                 // shared layout changes.
-                var namesForTerminals = new List<string>(new string[16]);
+                var namesForTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var newTerminalId = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 namesForTerminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = newTerminalId;
 
@@ -223,7 +223,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // The 9234 offset routine maps only five positions; unlike the other modules here,
                 // nothing is read from hotspot (0, 35), so the slot for (0, 25) stays null along
                 // with every other unfilled slot.
-                var namesForTerminals = new List<string>(new string[16]);
+                var namesForTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var newTerminalId = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 namesForTerminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = newTerminalId;
 
@@ -276,7 +276,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // The 9238 layout repeats the six-position remap used for the 9232.
-                var namesForTerminals = new List<string>(new string[16]);
+                var namesForTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var newTerminalId = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 namesForTerminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = newTerminalId;
 

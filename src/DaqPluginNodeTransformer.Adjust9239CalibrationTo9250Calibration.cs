@@ -24,7 +24,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // The list starts as 16 nulls so each terminal can be written straight to its
                 // computed index; any slot not assigned below stays null.
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at the hotspot, and reading
                 // TerminalIdentifier then throws, so every hotspot looked up below must exist on
@@ -84,7 +84,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // The list starts as 16 nulls so each terminal can be written straight to its
                 // computed index; any slot not assigned below stays null.
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at the hotspot, and reading
                 // TerminalIdentifier then throws, so every hotspot looked up below must exist on
@@ -146,7 +146,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var genericMethodCall = MethodCall;
 
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at the hotspot, and reading
                 // TerminalIdentifier then throws, so every hotspot looked up below must exist on
@@ -202,7 +202,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var genericMethodCall = MethodCall;
 
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at the hotspot, and reading
                 // TerminalIdentifier then throws, so every hotspot looked up below must exist on
@@ -258,7 +258,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var genericMethodCall = MethodCall;
 
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at the hotspot, and reading
                 // TerminalIdentifier then throws, so every hotspot looked up below must exist on

@@ -27,7 +27,7 @@ public partial class DaqPluginNodeTransformer : StandardVITransform
                 // position. Slots that are never assigned stay null for the mapper.
                 // GetTerminalIndex must return 0 to 15, or the assignments below throw
                 // ArgumentOutOfRangeException.
-                List<string> persistedNameArray = new List<string>(new string[16]);
+                List<string> persistedNameArray = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Each line reads "old hotspot on the left, new hotspot in the lambda".
                 // FirstOrDefault returns null when no connector sits at the new hotspot, and then
@@ -85,7 +85,7 @@ public partial class DaqPluginNodeTransformer : StandardVITransform
 
                 // Sixteen null slots keyed by old position. Only six of them are filled, and the
                 // rest stay null.
-                List<string> persistedNameArray = new List<string>(new string[16]);
+                List<string> persistedNameArray = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // A missing connector at the new hotspot makes FirstOrDefault return null, so this
                 // line throws.
@@ -131,7 +131,7 @@ public partial class DaqPluginNodeTransformer : StandardVITransform
 
                 // Sixteen null slots. Any index that GetTerminalIndex returns outside 0 to 15
                 // throws.
-                List<string> persistedNameArray = new List<string>(new string[16]);
+                List<string> persistedNameArray = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 persistedNameArray[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedNameArray[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -170,7 +170,7 @@ public partial class DaqPluginNodeTransformer : StandardVITransform
                 MethodCall methodCall = MethodCall;
 
                 // The slots are keyed by old position. Unassigned entries remain null.
-                List<string> persistedNameArray = new List<string>(new string[16]);
+                List<string> persistedNameArray = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 persistedNameArray[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedNameArray[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -209,7 +209,7 @@ public partial class DaqPluginNodeTransformer : StandardVITransform
                 MethodCall methodCall = MethodCall;
 
                 // Sixteen null slots indexed by old position.
-                List<string> persistedNameArray = new List<string>(new string[16]);
+                List<string> persistedNameArray = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 persistedNameArray[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedNameArray[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

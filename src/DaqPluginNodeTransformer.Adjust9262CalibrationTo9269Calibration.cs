@@ -30,7 +30,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // The list is pre-sized with 16 null slots so entries can be assigned by terminal
                 // index in any order; slots left null stay unmapped when the mapper is built.
-                List<string> terminalIdentifiers = new List<string>(new string[16]);
+                List<string> terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when no terminal sits at this hotspot, and reading
                 // TerminalIdentifier then throws, so the target routine must expose a terminal at
                 // every point queried here.
@@ -96,7 +96,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // The list is pre-sized with 16 null slots so entries can be assigned by terminal
                 // index in any order; slots left null stay unmapped when the mapper is built.
-                List<string> terminalIdentifiers = new List<string>(new string[16]);
+                List<string> terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when no terminal sits at this hotspot, and reading
                 // TerminalIdentifier then throws, so the routine named in CreateMethodCall must
                 // expose a terminal at every point queried here.
@@ -158,7 +158,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = MethodCall;
 
-                List<string> terminalIdentifiers = new List<string>(new string[16]);
+                List<string> terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string identifer = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = identifer;
                 identifer = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -217,7 +217,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = MethodCall;
 
-                List<string> terminalIdentifiers = new List<string>(new string[16]);
+                List<string> terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string identifer = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = identifer;
                 identifer = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -276,7 +276,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = MethodCall;
 
-                List<string> terminalIdentifiers = new List<string>(new string[16]);
+                List<string> terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string identifer = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = identifer;
                 identifer = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

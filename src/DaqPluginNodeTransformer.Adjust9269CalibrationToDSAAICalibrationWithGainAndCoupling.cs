@@ -26,7 +26,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 String terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -72,7 +72,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = this.MethodCall;
                 // Sixteen slots, all null at first. A slot filled by no line below stays null, so
                 // the mapper gets no name for that old point.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault gives null when no terminal sits at the hotspot, and reading
                 // TerminalIdentifier from it then throws. The target routine must expose every
                 // hotspot looked up here.
@@ -125,7 +125,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 String terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -167,7 +167,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 String terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -209,7 +209,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 String terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault((t) => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

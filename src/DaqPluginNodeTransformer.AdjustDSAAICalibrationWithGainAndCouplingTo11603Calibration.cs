@@ -23,7 +23,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // One slot per old connection position, all null to start; positions that are
                 // never assigned stay null. The list is indexed by GetTerminalIndex of the old
                 // position, so every index it returns must be below 16.
-                var terminalMappings = new List<string>(new string[16]);
+                var terminalMappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 // Each lookup finds a terminal on the new node by its hotspot, and the result goes
                 // into the slot for the old position. The two points are not always the same: the
@@ -97,7 +97,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var newNode = MethodCall;
                 // Sixteen slots, filled by old position index, as in the other calibration
                 // converters.
-                var terminalMappings = new List<string>(new string[16]);
+                var terminalMappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // The new node must expose a terminal at each hotspot looked up below, or reading
                 // TerminalIdentifier on the null result throws.
@@ -169,7 +169,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var newNode = MethodCall;
                 // Slots are indexed by old position and are null until assigned.
-                var terminalMappings = new List<string>(new string[16]);
+                var terminalMappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 var terminal = newNode.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0, 5)))
                         .TerminalIdentifier;
@@ -225,7 +225,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var newNode = MethodCall;
                 // Sixteen slots indexed by old position, and only five of them are filled here.
-                var terminalMappings = new List<string>(new string[16]);
+                var terminalMappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminal = newNode.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0, 5)))
                         .TerminalIdentifier;
@@ -277,7 +277,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var newNode = MethodCall;
                 // Slots are indexed by old position, and unassigned slots stay null.
-                var terminalMappings = new List<string>(new string[16]);
+                var terminalMappings = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Each hotspot must exist on the new node, or the null result of FirstOrDefault
                 // throws on TerminalIdentifier.

@@ -27,7 +27,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				// Sixteen slots, all null at the start. A slot's index is the terminal position
 				// that GetTerminalIndex gives for a hotspot. Slots left null get no name from this
 				// method, and each index must fall below 16 or the assignment throws.
-				var newNames = new List<string>(new string[16]);
+				var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
 				// Finds the terminal at a hotspot of the new call and stores its identifier under
 				// that hotspot's index. An old wire attached at that position then resolves to
@@ -89,7 +89,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 				var methodCall = this.MethodCall;
 				// One slot per possible terminal index, all null until a hotspot below fills it.
-				var newNames = new List<string>(new string[16]);
+				var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
 				var name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0,5))).TerminalIdentifier;
 				newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0,5))] = name;
@@ -135,7 +135,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				var methodCall = this.MethodCall;
-				var newNames = new List<string>(new string[16]);
+				var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
 				var name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0,5))).TerminalIdentifier;
 				newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0,5))] = name;
@@ -180,7 +180,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				var methodCall = this.MethodCall;
-				var newNames = new List<string>(new string[16]);
+				var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
 				var name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0,5))).TerminalIdentifier;
 				newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0,5))] = name;
@@ -225,7 +225,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				var methodCall = this.MethodCall;
-				var newNames = new List<string>(new string[16]);
+				var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
 				var name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0,5))).TerminalIdentifier;
 				newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0,5))] = name;
@@ -270,7 +270,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				var methodCall = this.MethodCall;
-				var newNames = new List<string>(new string[16]);
+				var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
 				var name = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0,5))).TerminalIdentifier;
 				newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0,5))] = name;

@@ -21,7 +21,7 @@ public partial class DaqPluginNodeTransformer : StandardVITransform
 			// There are sixteen slots, all null at first, indexed by the target hotspot through
 			// GetTerminalIndex. Slots that no line below fills stay null in the list handed to the
 			// mapper.
-			var terminalNames = new List<string>(new string[16]);
+			var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 			// Each lookup needs a terminal at exactly this hotspot, matched by SMPoint equality.
 			// If no terminal matches, FirstOrDefault yields null and reading TerminalIdentifier
 			// throws.
@@ -79,7 +79,7 @@ internal class AdjustSCXI1124CalibrationNodeConverterMethodCallResolution :
 	public async override Task ConfigureMethodCallAsync()
 	{
 		var methodCall = MethodCall;
-		var terminalNames = new List<string>(new string[16]);
+		var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 		string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 		terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 		terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
@@ -124,7 +124,7 @@ internal class AdjustSCXI1125CalibrationNodeConverterMethodCallResolution :
 	public async override Task ConfigureMethodCallAsync()
 	{
 		var methodCall = MethodCall;
-		var terminalNames = new List<string>(new string[16]);
+		var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 		string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 		terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 		terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
@@ -163,7 +163,7 @@ internal class AdjustSCXI1126CalibrationNodeConverterMethodCallResolution :
 	public async override Task ConfigureMethodCallAsync()
 	{
 		var methodCall = MethodCall;
-		var terminalNames = new List<string>(new string[16]);
+		var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 		string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 		terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 		terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
@@ -202,7 +202,7 @@ internal class AdjustSCXI1141CalibrationNodeConverterMethodCallResolution :
 	public async override Task ConfigureMethodCallAsync()
 	{
 		var methodCall = MethodCall;
-		var terminalNames = new List<string>(new string[16]);
+		var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 		string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 		terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 		terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;

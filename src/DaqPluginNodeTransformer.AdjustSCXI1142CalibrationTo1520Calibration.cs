@@ -23,7 +23,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
                 // There are sixteen slots, one for each index GetTerminalIndex can return.
                 // Positions not assigned below stay null in the array handed to the mapper.
-                string[] terminalMapping = new string[16];
+                string[] terminalMapping = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 // Each entry is indexed by the old connector position and holds the identifier of
                 // the new terminal at the given hotspot. The lookup uses FirstOrDefault and then
                 // reads TerminalIdentifier directly, so every hotspot listed here must exist on
@@ -78,7 +78,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                string[] terminalMapping = new string[16];
+                string[] terminalMapping = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
@@ -110,7 +110,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                string[] terminalMapping = new string[16];
+                string[] terminalMapping = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
@@ -142,7 +142,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                string[] terminalMapping = new string[16];
+                string[] terminalMapping = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
@@ -180,7 +180,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                string[] terminalMapping = new string[16];
+                string[] terminalMapping = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 5f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;

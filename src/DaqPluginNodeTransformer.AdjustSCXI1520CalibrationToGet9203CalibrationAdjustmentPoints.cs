@@ -25,7 +25,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen null entries are needed because the list is written by index, not by
                 // Add. An index returned by GetTerminalIndex outside 0 to 15 would throw
                 // ArgumentOutOfRangeException.
-                List<string> terminals = new List<string>(16) {null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null};
+                List<string> terminals = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount) {null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null};
                 string terminalName;
                 
                 // The old and new nodes are looked up by the same 0,5 point, so the first input
@@ -94,7 +94,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> terminals = new List<string>(16) {null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null};
+                List<string> terminals = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount) {null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null};
                 string terminalName;
 
                 terminalName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
@@ -143,7 +143,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> terminals = new List<string>(16) {null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null};
+                List<string> terminals = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount) {null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null};
                 
                 string terminalName;
                 terminalName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
@@ -190,7 +190,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> terminals = new List<string>(16) {null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null};
+                List<string> terminals = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount) {null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null};
                 
                 string terminalName;
                 terminalName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
@@ -241,7 +241,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                List<string> terminals = new List<string>(16) {null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null};
+                List<string> terminals = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount) {null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null};
                 string terminalName;
                 
                 terminalName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;

@@ -42,7 +42,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				// The list is presized to 16 null slots so any index from GetTerminalIndex can be
 				// assigned directly; slots left null are old terminals with no counterpart on the
 				// new call.
-				List<string> mapping = new List<string>(new string[16]); 
+				List<string> mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]); 
 				// Each lookup finds a terminal on the new call by its hotspot, then stores its
 				// identifier at the slot for the old node's hotspot. The two points often differ:
 				// the new layout puts this pair at y 5, 15, 25, 35, while the old one used 5, 45,
@@ -114,7 +114,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				MethodCall methodCall = MethodCall;
 				// Sixteen null slots, so any index GetTerminalIndex returns can be assigned
 				// without growing the list.
-				List<string> mapping = new List<string>(new string[16]); 
+				List<string> mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]); 
 				var port0_line0 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0,5))).TerminalIdentifier;
 				mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = port0_line0;
 				var port1_line0 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -177,7 +177,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				MethodCall methodCall = MethodCall;
 				// Sixteen null slots, filled only at the indices of the old node's terminals; the
 				// rest stay null.
-				List<string> mapping = new List<string>(new string[16]); 
+				List<string> mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]); 
 				// Error in and error out are the top pair at y 5 on the new call, but the old node
 				// kept them at y 15.
 				var error_in = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -235,7 +235,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				MethodCall methodCall = MethodCall;
 				// Sixteen null slots, one per possible old terminal index; unfilled slots have no
 				// counterpart on the new call.
-				List<string> mapping = new List<string>(new string[16]); 
+				List<string> mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]); 
 				// Error pair: new y 5 from old y 15. Task pair: new y 15 from old y 45.
 				var error_in = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
 				mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = error_in;
@@ -295,7 +295,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				MethodCall methodCall = MethodCall;
 				// Sixteen null slots, one per possible old terminal index; only those set below
 				// are mapped.
-				List<string> mapping = new List<string>(new string[16]); 
+				List<string> mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]); 
 				// Same error and task layout as Configure TEDS: error from old y 15 to new y 5,
 				// task from old y 45 to new y 15.
 				var error_in = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;

@@ -25,7 +25,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen null slots, one per connector position of the method call;
                 // GetTerminalIndex picks the slot, and a slot left null carries no persisted name,
                 // so only the connectors assigned below are mapped.
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // The hotspot found on the new call and the point handed to GetTerminalIndex need
                 // not match: the identifier at new hotspot (0, 15) is stored in the slot for (0,
@@ -88,7 +88,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var daqMethodCall = MethodCall;
 
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at the hotspot, and reading
                 // TerminalIdentifier then throws, so each listed hotspot must exist on the new
@@ -151,7 +151,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var daqMethodCall = MethodCall;
 
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
@@ -197,7 +197,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var daqMethodCall = MethodCall;
 
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
@@ -244,7 +244,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var daqMethodCall = MethodCall;
 
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // The mapping starts at (50, 5) because (0, 5) is assigned below from another
                 // hotspot.
@@ -306,7 +306,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var daqMethodCall = MethodCall;
 
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = daqMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;

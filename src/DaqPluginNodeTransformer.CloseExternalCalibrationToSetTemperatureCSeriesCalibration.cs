@@ -31,7 +31,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen empty slots, one per connector position that GetTerminalIndex can
                 // return; slots left null are legacy positions with no counterpart on the new
                 // call.
-                var portsList = new List<string>(new string[16]);
+                var portsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Each entry pairs a connector position on the legacy node with the new call's
                 // terminal found at a hotspot; the two points differ whenever the layouts differ,
                 // as here where legacy (0,45) takes the terminal at (0,15).
@@ -68,7 +68,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = MethodCall;
 
-                var portsList = new List<string>(new string[16]);
+                var portsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 // The new call keeps its terminals in a compact column at y 5 to 35, while the
@@ -103,7 +103,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var portsList = new List<string>(new string[16]);
+                var portsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 // Both bottom corners of the legacy node map to the second row of the new call,
@@ -134,7 +134,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var portsList = new List<string>(new string[16]);
+                var portsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
@@ -169,7 +169,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = MethodCall;
 
-                var portsList = new List<string>(new string[16]);
+                var portsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // The right top row is mapped before the left one, but order does not matter since
                 // each line writes a different slot.
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -203,7 +203,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var portsList = new List<string>(new string[16]);
+                var portsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 portsList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;

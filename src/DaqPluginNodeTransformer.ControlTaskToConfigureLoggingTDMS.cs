@@ -49,7 +49,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // Sixteen null slots, one per old connector pane position; any position not filled
                 // below stays null, which leaves wires on that old terminal unmapped.
-                var terminalIndexToWireableIdMap = new List<string>(new string[16]);
+                var terminalIndexToWireableIdMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Each entry finds the new call's terminal by its hotspot; FirstOrDefault gives
                 // null when no terminal sits at that point, and reading TerminalIdentifier then
@@ -96,7 +96,7 @@ namespace NationalInstruments.DAQmx.Conversion
 #pragma warning restore 1998
             {
                 var methodCall = MethodCall;
-                var terminalIndexToWireableIdMap = new List<string>(new string[16]);
+                var terminalIndexToWireableIdMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 terminalIndexToWireableIdMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIndexToWireableIdMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -141,7 +141,7 @@ namespace NationalInstruments.DAQmx.Conversion
 #pragma warning restore 1998
             {
                 var methodCall = MethodCall;
-                var terminalIndexToWireableIdMap = new List<string>(new string[16]);
+                var terminalIndexToWireableIdMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 terminalIndexToWireableIdMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIndexToWireableIdMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -176,7 +176,7 @@ namespace NationalInstruments.DAQmx.Conversion
 #pragma warning restore 1998
             {
                 var methodCall = MethodCall;
-                var terminalIndexToWireableIdMap = new List<string>(new string[16]);
+                var terminalIndexToWireableIdMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 terminalIndexToWireableIdMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIndexToWireableIdMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -213,7 +213,7 @@ namespace NationalInstruments.DAQmx.Conversion
 #pragma warning restore 1998
             {
                 var methodCall = MethodCall;
-                var terminalIndexToWireableIdMap = new List<string>(new string[16]);
+                var terminalIndexToWireableIdMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 terminalIndexToWireableIdMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIndexToWireableIdMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -235,7 +235,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalIndexToWireableIdMap = new List<string>(new string[16]);
+                var terminalIndexToWireableIdMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 terminalIndexToWireableIdMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIndexToWireableIdMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

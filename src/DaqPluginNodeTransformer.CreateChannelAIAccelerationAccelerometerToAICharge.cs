@@ -36,7 +36,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen empty slots, one per terminal index; a slot left null has no old
                 // terminal mapped to it, and each index from GetTerminalIndex must fall within
                 // 0..15.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at this hotspot, so reading
                 // TerminalIdentifier assumes the old node always exposes a terminal at every
@@ -125,7 +125,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var callNode = MethodCall;
 
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 5.0f))] = terminalIdentifier;
@@ -194,7 +194,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var callNode = MethodCall;
 
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string terminalIdentifier = callNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0.0f, 5.0f))] = terminalIdentifier;

@@ -24,7 +24,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				var methodCall = this.MethodCall;
 				// The mapping has 16 slots, indexed by GetTerminalIndex of a connector position;
 				// slots never assigned stay null.
-				var persistedTerminalMapping = new List<string>(new string[16]);
+				var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				
 				// Each pair reads the terminal at a hotspot on the new call and stores its
 				// identifier in the slot for a possibly different hotspot, so wires move to new
@@ -93,7 +93,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 				var methodCall = this.MethodCall;
 				// The mapping has 16 slots; any slot left null has no mapped terminal.
-				var persistedTerminalMapping = new List<string>(new string[16]);
+				var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				
 				// Left and right columns move down: call (0,15) fills slot (0,45), and (0,25),
 				// (0,35), (0,45) fill slots (0,15), (0,25), (0,35).
@@ -160,7 +160,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				var methodCall = this.MethodCall;
 				// The mapping has 16 slots indexed by GetTerminalIndex; slots that are never
 				// filled stay null.
-				var persistedTerminalMapping = new List<string>(new string[16]);
+				var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				
 				var terminalIdentifier = methodCall.Terminals.FirstOrDefault (t => t.Hotspot.Equals(new SMPoint(X:0, Y:5))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(X:0, Y:5))] = terminalIdentifier;

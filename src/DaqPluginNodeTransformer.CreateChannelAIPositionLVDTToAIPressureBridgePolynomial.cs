@@ -26,7 +26,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
                 // Sixteen slots, all null to start. A slot that gets no assignment stays null, so
                 // that old terminal has no persisted counterpart.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Every lookup in this method dereferences the FirstOrDefault result. So the new
                 // call must expose a terminal at each hotspot queried here, or a
                 // NullReferenceException is thrown.
@@ -174,7 +174,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string id = methodCall.Terminals.FirstOrDefault(delegate(WireableTerminal t)
                 {
                     SMPoint hotspot = t.Hotspot;

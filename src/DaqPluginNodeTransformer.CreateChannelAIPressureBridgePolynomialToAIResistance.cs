@@ -34,7 +34,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				
 				// Sixteen empty slots, one for each terminal index the old node can have. A slot
 				// left null has no counterpart on the new call.
-				var persistedTerminalMapping = new System.Collections.Generic.List<string>(new string[16]);
+				var persistedTerminalMapping = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				
 				string terminalIdentifier = default(string);
 				// Each lookup takes a hotspot on the new call and stores its identifier at the
@@ -110,7 +110,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 				MethodCall methodCall = MethodCall;
 				
-				var persistedTerminalMapping = new System.Collections.Generic.List<string>(new string[16]);
+				var persistedTerminalMapping = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				
 				string terminalIdentifier = default(string);
 				terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f,5f))).TerminalIdentifier;
@@ -173,7 +173,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 				MethodCall methodCall = MethodCall;
 				
-				var persistedTerminalMapping = new System.Collections.Generic.List<string>(new string[16]);
+				var persistedTerminalMapping = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				
 				string terminalIdentifier = default(string);
 				terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f,5f))).TerminalIdentifier;

@@ -27,7 +27,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // The list has sixteen null slots, one per old terminal index from
                 // GetTerminalIndex; slots left null are old positions with no counterpart on the
                 // new node.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string persistedTerminalName;
                 // Each FirstOrDefault here assumes the new method call has a terminal at this
@@ -103,7 +103,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall methodCall = this.MethodCall;
 
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string persistedTerminalName;
                 persistedTerminalName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -150,7 +150,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall methodCall = this.MethodCall;
 
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string persistedTerminalName;
                 persistedTerminalName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;

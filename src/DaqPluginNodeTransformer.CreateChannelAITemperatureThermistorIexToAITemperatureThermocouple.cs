@@ -27,7 +27,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen slots, one per old connection point, indexed by GetTerminalIndex of the
                 // old hotspot; each slot holds the identifier of the new terminal it maps to, and
                 // slots never assigned stay null.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Each line below keys the slot by the old hotspot and fills it from the new
                 // terminal at the hotspot in the lambda; the two points differ where the
@@ -89,7 +89,7 @@ namespace NationalInstruments.DAQmx.Conversion
                     MethodCall methodCall = MethodCall;
 
                     // Sixteen slots indexed by old hotspot; unassigned slots stay null.
-                    List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                    List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                     persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                     persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

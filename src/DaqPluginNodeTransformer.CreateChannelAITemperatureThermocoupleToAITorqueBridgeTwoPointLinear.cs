@@ -29,7 +29,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // Sixteen null slots, so the indexer can assign any terminal index directly; slots
                 // never assigned stay null in the mapper.
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Each slot is keyed by the index of the first point and gets the identifier of
                 // the new call's terminal at the second point. A missing hotspot makes
                 // FirstOrDefault return null and the property access throw.
@@ -95,7 +95,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Slot keyed by the first point receives the new call's terminal at the second
                 // point; a missing hotspot throws.
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -150,7 +150,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = MethodCall;
                 // Sixteen null slots; any index not assigned below stays null.
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 // The slot for (0, 45) takes the new terminal at (0, 15), and the left inputs

@@ -21,7 +21,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Entries are indexed by old-node terminal position through GetTerminalIndex. Any
                 // slot left null has no persisted name, including the slots consumed by merged
                 // clusters.
-                var persistedTerminalMapping = new List<string>(new string[16]); // 16 - is a count of all DAQmx node terminals.
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when the target has no terminal at this hotspot, and
                 // reading TerminalIdentifier then throws. Every hotspot used here must exist on
                 // the new call.
@@ -91,7 +91,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var persistedTerminalMapping = new List<string>(new string[16]); // 16 - is a count of all DAQmx node terminals.
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal;
                 terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -152,7 +152,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var persistedTerminalMapping = new List<string>(new string[16]); // 16 - is a count of all DAQmx node terminals.
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal;
                 terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

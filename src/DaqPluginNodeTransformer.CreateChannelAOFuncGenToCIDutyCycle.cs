@@ -24,7 +24,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // One slot per connector-pane position. GetTerminalIndex must return 0..15, or the
                 // indexer throws ArgumentOutOfRangeException. Slots left null mean that position
                 // has no persisted name.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when no terminal sits at the hotspot. Reading
                 // TerminalIdentifier off it then throws NullReferenceException, so every point
                 // listed here has to exist on the method call.
@@ -95,7 +95,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // Same 16-slot layout as the other create-channel converters. Slots not assigned
                 // below stay null.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var task = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = task;
                 var deviceInput = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -179,7 +179,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = this.MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var task = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = task;
                 var deviceInput = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

@@ -30,7 +30,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodNode = this.MethodCall;
 
                 // Create ordered list of terminal identifiers
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Map old BD terminals to new BD terminals using persisted label mapping
 
@@ -120,7 +120,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodNode = this.MethodCall;
 
                 // Create ordered list of terminal identifiers
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Map old BD terminals to new BD terminals using persisted label mapping
 
@@ -220,7 +220,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodNode = this.MethodCall;
 
                 // Create ordered list of terminal identifiers
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Map old BD terminals to new BD terminals using persisted label mapping
 

@@ -23,7 +23,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				MethodCall methodCall = this.MethodCall;
 				// There are 16 slots, one per index that GetTerminalIndex can return. Any slot
 				// left unassigned stays null in the mapping.
-				List<string> persistedTerminalMapping = new List<string>(new string[16]);
+				List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// The cast is applied to the result of FirstOrDefault. If no terminal sits exactly
 				// at this hotspot, the result is null and reading TerminalIdentifier throws, so
 				// every listed hotspot must exist on the method call.
@@ -95,7 +95,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methodCall = this.MethodCall;
-				List<string> persistedTerminalMapping = new List<string>(new string[16]);
+				List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// A missing terminal at any of these hotspots makes the cast result null and the
 				// identifier read throw.
 				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
@@ -145,7 +145,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methodCall = this.MethodCall;
-				List<string> persistedTerminalMapping = new List<string>(new string[16]);
+				List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;

@@ -34,7 +34,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var replacement = MethodCall;
                 // Sixteen empty slots, one per old terminal index from GetTerminalIndex; slots
                 // left null stay unmapped in the PersistedNameTerminalMapper.
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 //Direct Mapped Terminals
                 var terminal = replacement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
@@ -96,7 +96,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var replacement = MethodCall;
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 //Direct Mapped Terminals
                 var terminal = replacement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
@@ -159,7 +159,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var replacement = MethodCall;
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 //Direct Mapped Terminals
                 var terminal = replacement.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;

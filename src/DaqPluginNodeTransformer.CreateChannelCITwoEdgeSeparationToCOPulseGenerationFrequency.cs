@@ -20,7 +20,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				// One slot per old connector position, indexed by GetTerminalIndex of the old
 				// hotspot. Each slot holds the identifier of the new node's terminal that takes
 				// over that position's wiring. Slots left null have no mapped terminal.
-				var terminalMappingKeys = new List<string>(new string[16]);
+				var terminalMappingKeys = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
 				// The index comes from the old node's hotspot and the lookup uses the new node's
 				// hotspot. Here they match, but further down they differ on purpose. If no
@@ -92,7 +92,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			{
 				MethodCall methodCall = MethodCall;
 				// Same 16-slot position-indexed table as the other converters.
-				List<string> terminalMappingKeys = new List<string>(new string[16]);
+				List<string> terminalMappingKeys = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 								
 				terminalMappingKeys[new SMPoint(0, 5).GetTerminalIndex()] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
 
@@ -150,7 +150,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public async override Task ConfigureMethodCallAsync()
 			{
 				MethodCall methodCall = MethodCall;
-				List<string> terminalMappingKeys = new List<string>(new string[16]);
+				List<string> terminalMappingKeys = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				
 				terminalMappingKeys[new SMPoint(0, 5).GetTerminalIndex()] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
 

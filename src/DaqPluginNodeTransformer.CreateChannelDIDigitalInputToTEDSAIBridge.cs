@@ -33,7 +33,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // The mapping is indexed by old-node terminal position, so it needs one slot per
                 // possible index; a slot never assigned stays null.
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalId = null;
                 // FirstOrDefault returns null when no terminal sits at the hotspot, and reading
                 // TerminalIdentifier then throws, so the target function must expose every hotspot
@@ -95,7 +95,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalId = null;
                 
                 terminalId = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -150,7 +150,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalId = null;
                 terminalId = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[GetTerminalIndex(new SMPoint(0, 5))] = terminalId;

@@ -21,7 +21,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // Sixteen slots, one per old connector position; any slot not assigned below stays
                 // null.
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalName;
                 terminalName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 0 * 10 + 5)))
                     .TerminalIdentifier;

@@ -42,7 +42,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // Sixteen slots, one per old connector position; any slot not assigned below stays
                 // null.
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Each lookup assumes a terminal sits at the hotspot, because FirstOrDefault
                 // yields null there and reading TerminalIdentifier would then throw.

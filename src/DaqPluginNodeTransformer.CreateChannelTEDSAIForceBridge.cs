@@ -42,7 +42,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // Sixteen slots, one per old connector position; any slot not assigned below stays
                 // null.
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault yields null if no terminal sits at this hotspot, and reading
                 // TerminalIdentifier would then throw.

@@ -27,7 +27,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // Sized to 16 up front because entries are set by index, not added. Any index from
                 // GetTerminalIndex outside 0–15 throws ArgumentOutOfRangeException.
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when the new method call has no terminal at this
                 // hotspot, and reading TerminalIdentifier on the next line then throws. Every
                 // hotspot looked up here must exist on the target subroutine.
@@ -114,7 +114,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // Table size is 16, as in the other converters. The assignments here reach at most
                 // 10 distinct slots.
-                var persistedTerminalMapping = new List<string>(new string[16]);
+                var persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0,5))] = terminal.TerminalIdentifier;
                 terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5)));

@@ -26,7 +26,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen slots, one per connector index that GetTerminalIndex can return; slots
                 // that no step fills stay null and are left unmapped in the persisted name
                 // mapping.
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier;
 
                 // FirstOrDefault returns null when the target routine has no terminal at this
@@ -110,7 +110,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var newMethodCall = MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier;
 
                 terminalIdentifier = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;
@@ -169,7 +169,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var newMethodCall = MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier;
 
                 terminalIdentifier = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;

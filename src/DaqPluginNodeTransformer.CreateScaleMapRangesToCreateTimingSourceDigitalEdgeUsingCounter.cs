@@ -28,7 +28,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // This list holds one slot per connector-pane position, 16 in all, and every slot
                 // starts as null. Slots that are never assigned stay null, and each
                 // GetTerminalIndex result must fall in 0 to 15 or the indexer throws.
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Each pair of lines takes the terminal at an old hotspot and stores its
                 // identifier in the slot that GetTerminalIndex gives for the new hotspot. For
                 // example, the old (50, 5) terminal goes to the (50, 15) slot. If no terminal sits
@@ -91,7 +91,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5)));
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
                 terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15)));
@@ -137,7 +137,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5)));
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = terminal.TerminalIdentifier;
                 terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15)));
@@ -183,7 +183,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15)));
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = terminal.TerminalIdentifier;
                 terminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15)));

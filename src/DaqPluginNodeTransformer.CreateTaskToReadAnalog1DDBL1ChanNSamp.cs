@@ -23,7 +23,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen slots, one per possible terminal index from GetTerminalIndex; any slot
                 // left null has no terminal mapped, so old wires at those positions are not
                 // carried over.
-                List<string> persistedTerminalMapping  = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping  = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when no terminal has this hotspot, and reading
                 // TerminalIdentifier then throws, so every point listed must exist on the target
                 // routine's connector.
@@ -77,7 +77,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
@@ -121,7 +121,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -163,7 +163,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                List<string> persistedTerminalMapping = new List<string>(new string[16]);
+                List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

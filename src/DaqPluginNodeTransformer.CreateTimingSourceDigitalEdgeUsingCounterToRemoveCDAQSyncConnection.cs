@@ -28,7 +28,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen null slots, one per terminal position of the old node. A slot left null
                 // means that old position is never mapped onto the new call, so any wire still
                 // attached there has no matching terminal.
-                List<string> terminalMappings = new List<string>(16)
+                List<string> terminalMappings = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount)
                 {
                     null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null
                 };
@@ -84,7 +84,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                List<string> terminalMappings = new List<string>(16)
+                List<string> terminalMappings = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount)
                 {
                     null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null
                 };
@@ -127,7 +127,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                List<string> terminalMappings = new List<string>(16)
+                List<string> terminalMappings = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount)
                 {
                     null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null
                 };
@@ -166,7 +166,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                List<string> terminalMappings = new List<string>(16)
+                List<string> terminalMappings = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount)
                 {
                     null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null
                 };
@@ -199,7 +199,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                List<string> terminalMappings = new List<string>(16)
+                List<string> terminalMappings = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount)
                 {
                     null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null
                 };
@@ -232,7 +232,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                List<string> terminalMappings = new List<string>(16)
+                List<string> terminalMappings = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount)
                 {
                     null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null
                 };

@@ -30,7 +30,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen slots, one per index GetTerminalIndex can return for these points. Slots
                 // that are never assigned stay null, and the mapper gets no identifier for those
                 // old connectors.
-                var mapper = new string[16];
+                var mapper = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 // Native flattened coordinates to new VI pane coordinates
                 // and the index for the mapper array respectively
                 mapper[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
@@ -109,7 +109,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var mapper = new string[16];
+                var mapper = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 // Native flattened coordinates to new VI pane coordinates
                 // and the index for the mapper array respectively
                 mapper[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
@@ -170,7 +170,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
                 // Ten of the sixteen slots are filled here, and each hotspot must exist on the
                 // target pane.
-                var mapper = new string[16];
+                var mapper = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 // Native flattened coordinates to new VI pane coordinates
                 // and the index for the mapper array respectively
                 mapper[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
@@ -257,7 +257,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
                 // Nine slots are filled; slot order does not matter, because each index is
                 // computed from its own point.
-                var mapper = new string[16];
+                var mapper = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 // Native flattened coordinates to new VI pane coordinates
                 // and the index for the mapper array respectively
                 mapper[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
@@ -339,7 +339,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall methodCall = MethodCall;
                 // Slots not assigned below, including the one for (50, 5), remain null.
-                var mapper = new string[16];
+                var mapper = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 // Native flattened coordinates to new VI pane coordinates
                 // and the index for the mapper array respectively
                 mapper[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =

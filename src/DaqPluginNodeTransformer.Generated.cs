@@ -39,7 +39,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // There are sixteen slots, one per position that GetTerminalIndex can return. Any
                 // slot not written below stays null and gets no carried-over connection. An index
                 // of 16 or more would throw ArgumentOutOfRangeException.
-                var portMapping = new List<string>(new string[16]);
+                var portMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 string terminalIdentifier;
                 
@@ -95,7 +95,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var portMapping = new List<string>(new string[16]);
+                var portMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 string terminalIdentifier;
                 
@@ -156,7 +156,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var portMapping = new List<string>(new string[16]);
+                var portMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 string terminalIdentifier;
                 
@@ -212,7 +212,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var portMapping = new List<string>(new string[16]);
+                var portMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 string terminalIdentifier;
                 

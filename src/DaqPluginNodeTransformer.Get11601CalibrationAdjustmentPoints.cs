@@ -48,7 +48,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A hotspot absent from the pane throws at the TerminalIdentifier read.
                 MethodCall connectorPane = MethodCall;
                 // Slots not assigned below stay null in the mapper's list.
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalLocations = new SMPoint[]
                 {
                     new SMPoint(0f, 5f),

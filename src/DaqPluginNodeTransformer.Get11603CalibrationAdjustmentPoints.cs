@@ -46,7 +46,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // This assumes every listed hotspot exists, because a null lookup result throws.
                 MethodCall connectorPane = MethodCall;
                 // Sixteen slots, starting as null.
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalLocations = new SMPoint[]
                 {
                     new SMPoint(0f, 5f),

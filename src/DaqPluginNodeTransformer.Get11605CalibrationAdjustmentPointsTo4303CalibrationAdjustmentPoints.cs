@@ -46,7 +46,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // There is one slot for each of the 16 connection points that GetTerminalIndex can
                 // return. Slots that are never assigned stay null, so those positions of the old
                 // node get no mapping.
-                var inputAndOutputTerminalName = new string[16];
+                var inputAndOutputTerminalName = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 // If no terminal sits exactly at this hotspot, FirstOrDefault returns null and
                 // reading TerminalIdentifier throws. The routine's connector layout must therefore
                 // match these points exactly.
@@ -123,7 +123,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var inputAndOutputTerminalName = new string[16];
+                var inputAndOutputTerminalName = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 // If no terminal sits exactly at this hotspot, FirstOrDefault returns null and
                 // reading TerminalIdentifier throws.
                 var terminalName = methodCall.Terminals.
@@ -191,7 +191,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var inputAndOutputTerminalName = new string[16];
+                var inputAndOutputTerminalName = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 var terminalName = methodCall.Terminals.
                     FirstOrDefault(
                         t => t.Hotspot.Equals(new SMPoint(0, 5)))
@@ -257,7 +257,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var inputAndOutputTerminalName = new string[16];
+                var inputAndOutputTerminalName = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 var terminalName = methodCall.Terminals.
                     FirstOrDefault(
                         t => t.Hotspot.Equals(new SMPoint(0, 5)))
@@ -323,7 +323,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var inputAndOutputTerminalName = new string[16];
+                var inputAndOutputTerminalName = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 var terminalName = methodCall.Terminals.
                     FirstOrDefault(
                         t => t.Hotspot.Equals(new SMPoint(0, 5)))
@@ -389,7 +389,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var inputAndOutputTerminalName = new string[16];
+                var inputAndOutputTerminalName = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 var terminalName = methodCall.Terminals.
                     FirstOrDefault(
                         t => t.Hotspot.Equals(new SMPoint(0, 5)))

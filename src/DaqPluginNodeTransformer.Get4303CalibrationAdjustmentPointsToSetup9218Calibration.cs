@@ -33,7 +33,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var newMethodCall = MethodCall;
 
                 //Create the terminal mapping
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // The table has 16 slots, one per index that GetTerminalIndex can return for an
                 // old connector position. Slots that are never assigned stay null and get no
                 // mapping, so old connectors at those positions lose their wires.
@@ -96,7 +96,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var newMethodCall = MethodCall;
 
                 //Create the terminal mapping
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // The layout matches the 4303 mapping. Keep the two in step if either routine's
                 // connector pane changes.
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -152,7 +152,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var newMethodCall = MethodCall;
 
                 //Create the terminal mapping
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 // Same row shift as the 4303 and 4304 mappings: old y = 45 becomes new y = 15.
@@ -205,7 +205,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var newMethodCall = MethodCall;
 
                 //Create the terminal mapping
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
@@ -261,7 +261,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var newMethodCall = MethodCall;
 
                 //Create the terminal mapping
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = newMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 // Old (0, 45) and (50, 45) map to new (0, 15) and (50, 15).

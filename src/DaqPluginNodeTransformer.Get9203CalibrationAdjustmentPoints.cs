@@ -24,7 +24,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall mc = (MethodCall)this.MethodCall;
                 // Sixteen slots, all null at the start. Slots left null have no counterpart on the
                 // new call.
-                List<String> terminalMap = new List<string>(new string[16]);
+                List<String> terminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 // The old and new layouts differ here: the old terminal at (0, 45) goes to the new

@@ -28,7 +28,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // terminal that position maps to. Slots left null get no mapping. The list must
                 // already hold all sixteen entries, because the indexer only replaces entries and
                 // cannot grow the list.
-                var nodeTerminalMapping = new List<string>(new string[16]);
+                var nodeTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault yields null when no terminal has this hotspot, and reading
                 // TerminalIdentifier on null throws NullReferenceException. So every hotspot
                 // searched in this method must exist on the method call.
@@ -90,7 +90,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var nodeTerminalMapping = new List<string>(new string[16]);
+                var nodeTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 nodeTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -131,7 +131,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var nodeTerminalMapping = new List<string>(new string[16]);
+                var nodeTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 nodeTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -171,7 +171,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var nodeTerminalMapping = new List<string>(new string[16]);
+                var nodeTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 nodeTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -206,7 +206,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var nodeTerminalMapping = new List<string>(new string[16]);
+                var nodeTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 nodeTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

@@ -32,7 +32,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // none of the lines below fill stay null when the list is passed to the mapper.
                 // Every index that GetTerminalIndex returns here must be between 0 and 15, or the
                 // indexer throws ArgumentOutOfRangeException.
-                var PersistedNames = new List<string>(new string[16]);
+                var PersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Each pair of lines looks up a terminal of the new call by its hotspot and stores
                 // its identifier at the slot GetTerminalIndex gives for a hotspot point. When the
                 // two points differ, the new call's terminal at the first point is paired with the
@@ -97,7 +97,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // There are 16 slots, all null at first. Any index GetTerminalIndex returns must
                 // be between 0 and 15. Slots left unassigned stay null in the mapping.
-                var PersistedNames = new List<string>(new string[16]);
+                var PersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Each pair of lines looks up a terminal of the new call by its hotspot and stores
                 // its identifier at the slot GetTerminalIndex gives for a hotspot point. The
                 // terminals at (0, 15), (50, 15) and (50, 25) are placed in the slots for (0, 45),
@@ -146,7 +146,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var PersistedNames = new List<string>(new string[16]);
+                var PersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Same remapping as the other modules. Only the hotspots (0, 15), (50, 15) and
                 // (50, 25) are stored under a different point's slot.
                 var inTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -193,7 +193,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var PersistedNames = new List<string>(new string[16]);
+                var PersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Same remapping as the other modules. Only the hotspots (0, 15), (50, 15) and
                 // (50, 25) are stored under a different point's slot.
                 var inTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -240,7 +240,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var PersistedNames = new List<string>(new string[16]);
+                var PersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Same remapping as the other modules. Only the hotspots (0, 15), (50, 15) and
                 // (50, 25) are stored under a different point's slot.
                 var inTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -287,7 +287,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var PersistedNames = new List<string>(new string[16]);
+                var PersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Same remapping as the other modules. Only the hotspots (0, 15), (50, 15) and
                 // (50, 25) are stored under a different point's slot.
                 var inTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;

@@ -29,7 +29,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // perform the terminal mapping(s) for this node
-                var terminalMappingData = new List<string>(new string[16]);
+                var terminalMappingData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // The index comes from the old node's connector position, while the identifier is
                 // looked up on the new call's connector position. Old (0,45) maps to new (0,15),
                 // old (50,45) maps to new (50,15), and old (50,15) maps to new (50,25), so the two
@@ -90,7 +90,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // perform the terminal mapping(s) for this node
-                var terminalMappingData = new List<string>(new string[16]);
+                var terminalMappingData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // The old-to-new point pairs match the 9224 mapping exactly. Any change to one
                 // module's layout has to be copied to every sibling class that shares it.
                 terminalMappingData[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
@@ -137,7 +137,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // perform the terminal mapping(s) for this node
-                var terminalMappingData = new List<string>(new string[16]);
+                var terminalMappingData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalMappingData[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMappingData[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
@@ -181,7 +181,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // perform the terminal mapping(s) for this node
-                var terminalMappingData = new List<string>(new string[16]);
+                var terminalMappingData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalMappingData[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMappingData[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
@@ -222,7 +222,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // perform the terminal mapping(s) for this node
-                var terminalMappingData = new List<string>(new string[16]);
+                var terminalMappingData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalMappingData[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMappingData[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
@@ -264,7 +264,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // perform the terminal mapping(s) for this node
-                var terminalMappingData = new List<string>(new string[16]);
+                var terminalMappingData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalMappingData[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMappingData[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =

@@ -33,7 +33,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // The mapping has a fixed length of 16, one entry per slot that GetTerminalIndex
                 // can return. Entries start as null, and any slot not assigned below stays null.
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Terminals are matched by exact hotspot position on the call created for this
                 // resolution. Only the first terminal at a given point is used.
@@ -103,7 +103,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A fresh 16-slot mapping is made for each node, so mappings are never shared
                 // between conversions.
                 var methodCall = MethodCall;
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
@@ -161,7 +161,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A fresh 16-slot mapping is made for each node, so mappings are never shared
                 // between conversions.
                 var methodCall = MethodCall;
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
@@ -219,7 +219,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A fresh 16-slot mapping is made for each node, so mappings are never shared
                 // between conversions.
                 var methodCall = MethodCall;
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
@@ -277,7 +277,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A fresh 16-slot mapping is made for each node, so mappings are never shared
                 // between conversions.
                 var methodCall = MethodCall;
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
@@ -335,7 +335,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // A fresh 16-slot mapping is made for each node, so mappings are never shared
                 // between conversions.
                 var methodCall = MethodCall;
-                var terminalMapping = new List<string>(new string[16]);
+                var terminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;

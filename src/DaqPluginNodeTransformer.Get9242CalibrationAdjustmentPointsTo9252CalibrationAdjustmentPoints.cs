@@ -39,7 +39,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // GetTerminalIndex must return a value from 0 to 15 for every old hotspot used
                 // below, or the indexer throws ArgumentOutOfRangeException. Slots that are never
                 // assigned stay null, and the mapper gets null for those old terminals.
-                var terminalsList = new List<string>(new string[16]);
+                var terminalsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // A terminal must sit at each hotspot looked up on the new call. FirstOrDefault
                 // yields null when none matches, and reading TerminalIdentifier on the next line
                 // would then throw NullReferenceException.
@@ -113,7 +113,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var newNode = MethodCall;
-                var terminalsList = new List<string>(new string[16]);
+                var terminalsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // A terminal must sit at each hotspot looked up on the new call, or FirstOrDefault
                 // returns null and the next line throws.
                 var terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 5))));
@@ -178,7 +178,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var newNode = MethodCall;
-                var terminalsList = new List<string>(new string[16]);
+                var terminalsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // A terminal must sit at each hotspot looked up on the new call, or FirstOrDefault
                 // returns null and the next line throws.
                 var terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 5))));
@@ -241,7 +241,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var newNode = MethodCall;
-                var terminalsList = new List<string>(new string[16]);
+                var terminalsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // A terminal must sit at each hotspot looked up on the new call, or FirstOrDefault
                 // returns null and the next line throws.
                 var terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 5))));
@@ -304,7 +304,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var newNode = MethodCall;
-                var terminalsList = new List<string>(new string[16]);
+                var terminalsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // A terminal must sit at each hotspot looked up on the new call, or FirstOrDefault
                 // returns null and the next line throws.
                 var terminal = newNode.Terminals.FirstOrDefault(t => (t.Hotspot.Equals(new SMPoint(0, 5))));
@@ -367,7 +367,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var newNode = MethodCall;
-                var terminalsList = new List<string>(new string[16]);
+                var terminalsList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // A terminal must sit at each hotspot looked up on the new call, or FirstOrDefault
                 // returns null and the next line throws.

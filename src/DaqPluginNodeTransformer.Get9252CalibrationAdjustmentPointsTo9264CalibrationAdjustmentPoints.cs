@@ -36,7 +36,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // The mapper reads terminals by slot, so the list is built with 16 null entries up
                 // front. Indexed assignment then works without Add. Any slot not set below stays
                 // null.
-                var methodCallTerminals = new List<string>(new string[16]);
+                var methodCallTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when no terminal sits exactly on the hotspot.
                 // Reading TerminalIdentifier then throws a NullReferenceException, so every
                 // hotspot listed here must exist on the old node. SMPoint equality is exact, so
@@ -106,7 +106,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // There are 16 slots, all null until assigned. The index for each slot comes from
                 // GetTerminalIndex on the new call's hotspot.
-                var methodCallTerminals = new List<string>(new string[16]);
+                var methodCallTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Each hotspot listed here must be present on the old node. Otherwise the property
                 // access after FirstOrDefault throws.
                 var tempTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -158,7 +158,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // The list is pre-sized so indexed writes succeed. Unwritten slots remain null and
                 // are not mapped.
-                var methodCallTerminals = new List<string>(new string[16]);
+                var methodCallTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var tempTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 methodCallTerminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = tempTerminalIdentifier;
                 tempTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -205,7 +205,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var methodCallTerminals = new List<string>(new string[16]);
+                var methodCallTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var tempTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 methodCallTerminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = tempTerminalIdentifier;
                 tempTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -252,7 +252,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var methodCallTerminals = new List<string>(new string[16]);
+                var methodCallTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var tempTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 methodCallTerminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = tempTerminalIdentifier;
                 tempTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -299,7 +299,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var methodCallTerminals = new List<string>(new string[16]);
+                var methodCallTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var tempTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 methodCallTerminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = tempTerminalIdentifier;
                 tempTerminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

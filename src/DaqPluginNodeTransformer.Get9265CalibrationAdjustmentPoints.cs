@@ -32,7 +32,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall connectorPane = MethodCall;
                 // Sixteen null entries, one per connector slot. Slots that receive no name stay
                 // null.
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalLocations = new SMPoint[]
                 {
                     new SMPoint(0f, 5f),

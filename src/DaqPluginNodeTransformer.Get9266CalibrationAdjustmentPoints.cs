@@ -49,7 +49,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // throws instead of being skipped.
                 MethodCall connectorPane = MethodCall;
                 // Sixteen slots, with every unmapped slot left null.
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalLocations = new SMPoint[]
                 {
                     new SMPoint(0f, 5f),

@@ -48,7 +48,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // throw.
                 MethodCall connectorPane = MethodCall;
                 // One null entry per slot, so any slot not assigned below stays unwired.
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalLocations = new SMPoint[]
                 {
                     new SMPoint(0f, 5f),

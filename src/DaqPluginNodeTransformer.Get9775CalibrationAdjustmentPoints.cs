@@ -49,7 +49,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // throws.
                 MethodCall connectorPane = MethodCall;
                 // Sixteen null slots, filled only at the indices computed below.
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // The index comments matter because source and destination indices differ in each
                 // pair below.
                 var terminalLocations = new SMPoint[]

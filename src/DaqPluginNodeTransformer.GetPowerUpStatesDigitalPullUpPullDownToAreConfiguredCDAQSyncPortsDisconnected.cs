@@ -22,7 +22,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = this.MethodCall;
                 // The list starts as 16 nulls so any terminal index can be assigned directly;
                 // slots never assigned stay null and carry no wiring to the new call.
-                var mapping = new List<string>(new string[16]);
+                var mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Old terminals are keyed by their hotspot on the legacy node and new terminals
                 // are found by hotspot on the new call, so each line pairs an old position (index
                 // side) with a new position (lookup side). Here old (0, 45) feeds new (0, 15) and
@@ -74,7 +74,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                var mapping = new List<string>(new string[16]) ;
+                var mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]) ;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
@@ -115,7 +115,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                var mapping = new List<string>(new string[16]) ;
+                var mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]) ;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
@@ -161,7 +161,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                var mapping = new List<string>(new string[16]);
+                var mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
@@ -204,7 +204,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                var mapping = new List<string>(new string[16]) ;
+                var mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]) ;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =
@@ -245,7 +245,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = this.MethodCall;
-                var mapping = new List<string>(new string[16]);
+                var mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] =

@@ -78,7 +78,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // The list starts with 16 null entries, so it can be written by index. Slots that
                 // no pair fills stay null, and the mapper receives them as they are.
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 foreach (var hotspotPair in hotspotPairs)
                 {
                     // Hotspots are compared with Equals, so a terminal is found only at the exact
@@ -148,7 +148,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen slots are used here as well, so every index that GetTerminalIndex
                 // returns for these GVI hotspots must be below 16. Otherwise the indexed write
                 // throws an ArgumentOutOfRangeException.
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 foreach (var hotspotPair in hotspotPairs)
                 {
                     var nodeTerminal = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(hotspotPair.Item1));
@@ -218,7 +218,7 @@ namespace NationalInstruments.DAQmx.Conversion
                     new Tuple<SMPoint, SMPoint>(new SMPoint(15, 50), new SMPoint(15, 50))
                 };
 
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 foreach (var hotspotPair in hotspotPairs)
                 {
                     // The top-edge hotspots (15,0), (25,0) and (35,0) must exist on the method
@@ -288,7 +288,7 @@ namespace NationalInstruments.DAQmx.Conversion
                     new Tuple<SMPoint, SMPoint>(new SMPoint(15, 50), new SMPoint(15, 50))
                 };
 
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 foreach (var hotspotPair in hotspotPairs)
                 {
                     // Ten pairs are used here, and the first seven match the Ex (Bridge) converter

@@ -23,7 +23,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // terminal position. Slots that no step fills stay null, so those old terminals
                 // get no persisted name from this mapping. Every index returned must fall between
                 // 0 and 15, or the assignment throws ArgumentOutOfRangeException.
-                var terminalPersistedNames = new List<string>(new string[16]);
+                var terminalPersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Each step looks up the new call's terminal by its hotspot and stores that
                 // terminal's identifier in the slot for the old node's terminal at the point given
@@ -91,7 +91,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalPersistedNames = new List<string>(new string[16]);
+                var terminalPersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
@@ -140,7 +140,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalPersistedNames = new List<string>(new string[16]);
+                var terminalPersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)))
                         .TerminalIdentifier;
@@ -188,7 +188,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalPersistedNames = new List<string>(new string[16]);
+                var terminalPersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
@@ -238,7 +238,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminalPersistedNames = new List<string>(new string[16]);
+                var terminalPersistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalPersistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;

@@ -31,7 +31,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // index GetTerminalIndex returns must be below 16, or the indexer throws
                 // ArgumentOutOfRangeException. Slots left unset stay null, so those old positions
                 // get no new terminal.
-                List<string> pinInList = new List<string>(new string[16]);
+                List<string> pinInList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at this hotspot, and reading
                 // TerminalIdentifier then throws NullReferenceException. The target method call
@@ -89,7 +89,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var mc = this.MethodCall;
-                List<string> pinInList = new List<string>(new string[16]);
+                List<string> pinInList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var targetString = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; //5
                 pinInList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = targetString;
@@ -135,7 +135,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var mc = this.MethodCall;
-                List<string> pinInList = new List<string>(new string[16]);
+                List<string> pinInList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var targetString = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; //5
                 pinInList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = targetString;
@@ -176,7 +176,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var mc = this.MethodCall;
-                List<string> pinInList = new List<string>(new string[16]);
+                List<string> pinInList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var targetString = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; //5
                 pinInList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = targetString;

@@ -28,7 +28,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				// The list holds 16 slots, all starting as null, and GetTerminalIndex must return
 				// a value from 0 to 15 or the indexer throws. Slots that no step below fills stay
 				// null, so the mapper gets no name for those connector positions.
-				List<string> terminalNamesByIndex = new List<string>(new string[16]);
+				List<string> terminalNamesByIndex = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// Every hotspot looked up here must exist on the new call's terminals.
 				// FirstOrDefault yields null when none matches, and reading TerminalIdentifier
 				// through that null throws, so the whole conversion of this node fails.
@@ -88,7 +88,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methodCall = base.MethodCall;
-				List<string> terminalNamesByIndex = new List<string>(new string[16]);
+				List<string> terminalNamesByIndex = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
@@ -137,7 +137,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methodCall = base.MethodCall;
-				List<string> terminalNamesByIndex = new List<string>(new string[16]);
+				List<string> terminalNamesByIndex = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
@@ -185,7 +185,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methodCall = base.MethodCall;
-				List<string> terminalNamesByIndex = new List<string>(new string[16]);
+				List<string> terminalNamesByIndex = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
@@ -234,7 +234,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methodCall = base.MethodCall;
-				List<string> terminalNamesByIndex = new List<string>(new string[16]);
+				List<string> terminalNamesByIndex = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				string terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				terminalNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 				terminalIdentifier = methodCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;

@@ -32,7 +32,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Any slot not filled below stays null in the list passed to the mapper. The
                 // indices returned by GetTerminalIndex must fall in 0 to 15, or the assignments
                 // throw ArgumentOutOfRangeException.
-                var ordinalTerminalIds = new List<string>(new string[16]);
+                var ordinalTerminalIds = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                     // input, top (LV2017+)
                     var ordinalTerminalIndex0 = DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5));
@@ -122,7 +122,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = MethodCall;
                 // Same sixteen null slots as in the other converters of this file.
-                var ordinalTerminalIds = new List<string>(new string[16]);
+                var ordinalTerminalIds = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                     // input, top (LV2017+)
                     var ordinalTerminalIndex0 = DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5));
@@ -191,7 +191,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var ordinalTerminalIds = new List<string>(new string[16]);
+                var ordinalTerminalIds = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                     // input, top (LV2017+)
                     var ordinalTerminalIndex0 = DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5));
@@ -260,7 +260,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var ordinalTerminalIds = new List<string>(new string[16]);
+                var ordinalTerminalIds = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                     // input, top (LV2017+)
                     var ordinalTerminalIndex0 = DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5));
@@ -329,7 +329,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var ordinalTerminalIds = new List<string>(new string[16]);
+                var ordinalTerminalIds = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                     // input, top (LV2017+)
                     var ordinalTerminalIndex0 = DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5));

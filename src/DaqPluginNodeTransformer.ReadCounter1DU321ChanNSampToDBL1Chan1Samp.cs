@@ -50,7 +50,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen null slots, one per old connection point; a slot left null means that
                 // old terminal gets no counterpart, so its wire is not carried over to the new
                 // node.
-                var mappings = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var mappings = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 // map each terminal that should remain connected using a string representing the name of the terminal.
                 string t = methodCall.Terminals.FirstOrDefault(tt => tt.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -109,7 +109,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // Sixteen slots; any index not assigned below stays null and its old wire is not
                 // reconnected.
-                var mappings = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var mappings = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 // map each terminal that should remain connected using a string representing the name of the terminal.
                 string t = methodCall.Terminals.FirstOrDefault(tt => tt.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -163,7 +163,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // Sixteen null slots; unassigned indices leave the old wire at that point
                 // unconnected.
-                var mappings = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var mappings = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 // map each terminal that should remain connected using a string representing the name of the terminal.
                 string t = methodCall.Terminals.FirstOrDefault(tt => tt.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -214,7 +214,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = this.MethodCall;
 
                 // Sixteen null slots; only the seven indices set below keep their wires.
-                var mappings = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var mappings = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 // map each terminal that should remain connected using a string representing the name of the terminal.
                 string t = methodCall.Terminals.FirstOrDefault(tt => tt.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -266,7 +266,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = this.MethodCall;
 
                 // Sixteen null slots; the six indices set below are the only wires carried over.
-                var mappings = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var mappings = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 // map each terminal that should remain connected using a string representing the name of the terminal.
                 string t = methodCall.Terminals.FirstOrDefault(tt => tt.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;

@@ -53,7 +53,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // Sixteen empty slots, one per old connector position; GetTerminalIndex turns a
                 // position into a slot, and any slot left null has no counterpart on the new node.
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 // FirstOrDefault returns null if the called file has no terminal at this hotspot,
                 // and reading TerminalIdentifier then throws, so every hotspot used here must
@@ -116,7 +116,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string persistedName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = persistedName;
@@ -162,7 +162,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string persistedName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = persistedName;
@@ -209,7 +209,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string persistedName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = persistedName;
@@ -255,7 +255,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public async override Task ConfigureMethodCallAsync()
             {
                 var methodCall = MethodCall;
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string persistedName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = persistedName;

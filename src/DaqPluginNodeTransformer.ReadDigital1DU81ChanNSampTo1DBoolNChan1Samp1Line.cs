@@ -70,7 +70,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // The list has 16 slots, one per terminal index, and slots that receive no
                 // assignment stay null, so those old positions get no mapped terminal.
-                List<string> list = new List<string>(new string[16]);
+                List<string> list = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalId;
                 // FirstOrDefault returns null when no terminal sits at this hotspot, so reading
                 // TerminalIdentifier would then throw; the target call must expose a terminal at
@@ -128,7 +128,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall mc = this.MethodCall;
 
-                List<string> list = new List<string>(new string[16]);
+                List<string> list = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalId;
                 // This mapping is the same as the U16 single-channel reader. It holds only while
                 // both target calls keep the same terminal layout.
@@ -181,7 +181,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall mc = this.MethodCall;
 
-                List<string> list = new List<string>(new string[16]);
+                List<string> list = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalId;
                 terminalId = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 list[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalId;
@@ -229,7 +229,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall mc = this.MethodCall;
 
-                List<string> list = new List<string>(new string[16]);
+                List<string> list = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalId;
                 terminalId = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 list[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalId;
@@ -277,7 +277,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall mc = this.MethodCall;
 
-                List<string> list = new List<string>(new string[16]);
+                List<string> list = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalId;
                 terminalId = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 list[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalId;

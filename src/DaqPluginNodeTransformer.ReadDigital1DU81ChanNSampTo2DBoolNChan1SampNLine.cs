@@ -37,7 +37,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				// Sixteen slots, all null at first. GetTerminalIndex must return 0 to 15 for every
 				// point used here, or the indexer throws ArgumentOutOfRangeException. Slots never
 				// assigned stay null in the mapper.
-				List<string> mapping = new List<string>(new string[16]);
+				List<string> mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// data[0]
 				var terminalDataOut = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
 				// FirstOrDefault yields null when no terminal sits at the hotspot, and reading
@@ -119,7 +119,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				var methodCall = this.MethodCall;
 				// Same sixteen-slot layout as the other read conversions. The set of points
 				// differs: this routine maps six terminals.
-				List<string> mapping = new List<string>(new string[16]);
+				List<string> mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// data[0]
 				var terminalDataOut = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
 				// Throws NullReferenceException if the target has no terminal at this hotspot.
@@ -185,7 +185,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public async override Task ConfigureMethodCallAsync()
 			{
 				var methodCall = this.MethodCall;
-				List<string> mapping = new List<string>(new string[16]);
+				List<string> mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// data[0]
 				var terminalDataOut = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
 				mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalDataOut.TerminalIdentifier;
@@ -249,7 +249,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public async override Task ConfigureMethodCallAsync()
 			{
 				var methodCall = this.MethodCall;
-				List<string> mapping = new List<string>(new string[16]);
+				List<string> mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// data[0]
 				var terminalDataOut = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
 				// Throws NullReferenceException if no terminal on the target sits at (0, 5).
@@ -317,7 +317,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public async override Task ConfigureMethodCallAsync()
 			{
 				var methodCall = this.MethodCall;
-				List<string> mapping = new List<string>(new string[16]);
+				List<string> mapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// data[0]
 				var terminalDataOut = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
 				mapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalDataOut.TerminalIdentifier;

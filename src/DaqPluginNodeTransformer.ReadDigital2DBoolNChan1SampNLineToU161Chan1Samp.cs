@@ -32,7 +32,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // There is one slot per old terminal position, indexed by GetTerminalIndex. Slots
                 // that no step fills stay null, which leaves that old terminal without a
                 // counterpart in the mapping.
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when no terminal sits at this hotspot, and reading
                 // TerminalIdentifier then throws. Every hotspot named here must therefore exist on
                 // the created call's connector pane.
@@ -96,7 +96,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // The terminals read below belong to the call built by CreateMethodCall, so that
                 // call must exist before this runs.
                 var mc = MethodCall;
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalName = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalName;
                 terminalName = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -149,7 +149,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var mc = MethodCall;
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalName = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalName;
                 terminalName = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -200,7 +200,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var mc = MethodCall;
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalName = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalName;
                 terminalName = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -252,7 +252,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 var mc = MethodCall;
-                var terminalNames = new List<string>(new string[16]);
+                var terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalName = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalName;
                 terminalName = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

@@ -18,7 +18,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // by GetTerminalIndex. It starts as 16 nulls, and any slot not filled below stays
                 // null, which leaves that old terminal without a counterpart. An index of 16 or
                 // more throws ArgumentOutOfRangeException.
-                var mapper = new System.Collections.Generic.List<string>(new string[16]);
+                var mapper = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // The new call's terminals are looked up by hotspot position. If no terminal sits
                 // at a given point, FirstOrDefault yields null and reading TerminalIdentifier
                 // throws NullReferenceException, so every hotspot used here must exist on the
@@ -82,7 +82,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 NationalInstruments.SourceModel.MethodCall methodCall = this.MethodCall;
-                var mapper = new System.Collections.Generic.List<string>(new string[16]);
+                var mapper = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // (0, 5) and (50, 5) occupy the same position on both panes, so they map one to
                 // one.
                 string id = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;
@@ -126,7 +126,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 NationalInstruments.SourceModel.MethodCall methodCall = this.MethodCall;
-                var mapper = new System.Collections.Generic.List<string>(new string[16]);
+                var mapper = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string id = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;
                 mapper[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0, 5))] = id;
                 id = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50, 5))).TerminalIdentifier;
@@ -165,7 +165,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 NationalInstruments.SourceModel.MethodCall methodCall = this.MethodCall;
-                var mapper = new System.Collections.Generic.List<string>(new string[16]);
+                var mapper = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string id = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;
                 mapper[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0, 5))] = id;
                 id = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50, 5))).TerminalIdentifier;

@@ -34,7 +34,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // Create a list of terminal names and initialize.
-                var terminalNames = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var terminalNames = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 // Every hotspot looked up here must exist on the call. FirstOrDefault returns null
                 // when none matches, and reading TerminalIdentifier would then throw.
@@ -119,7 +119,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // Create a list of terminal names and initialize.
-                var terminalNames = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var terminalNames = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 // The U32 read uses the same hotspot-to-slot table as the U16 read. A change to
                 // one table has to be repeated in the others or their wiring will differ.
@@ -193,7 +193,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // Create a list of terminal names and initialize.
-                var terminalNames = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var terminalNames = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 // The table matches the other raw reads. Each lookup must find a terminal, or the
                 // next line throws.
@@ -264,7 +264,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // Create a list of terminal names and initialize.
-                var terminalNames = new List<string>(Enumerable.Repeat<string>(null, 16));
+                var terminalNames = new List<string>(Enumerable.Repeat<string>(null, DAQmxConversionHelpers.DAQmxTerminalCount));
 
                 // The write table has eight entries instead of seven, including a terminal on the
                 // top edge.

@@ -28,7 +28,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Slots are indexed by the new call's terminal positions; any slot never assigned
                 // stays null, so a new terminal with no old counterpart is left unmapped.
                 List<string> terminalListingWithoutMasterChassis =
-                    new string[16].ToList();
+                    new string[DAQmxConversionHelpers.DAQmxTerminalCount].ToList();
 
                 // Looks up the old node's terminal at hotspot (0, 15). FirstOrDefault returns null
                 // when no terminal sits there, and the dereference of TerminalIdentifier then
@@ -88,7 +88,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = this.MethodCall;
 
                 List<string> terminalListing =
-                    new string[16].ToList();
+                    new string[DAQmxConversionHelpers.DAQmxTerminalCount].ToList();
 
                 string terminalId = methodCall.Terminals.
                     FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).
@@ -145,7 +145,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = this.MethodCall;
 
                 List<string> terminalListing =
-                    new string[16].ToList();
+                    new string[DAQmxConversionHelpers.DAQmxTerminalCount].ToList();
 
                 string terminalId = methodCall.Terminals.
                     FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).
@@ -191,7 +191,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = this.MethodCall;
 
                 List<string> terminalListing =
-                    new string[16].ToList();
+                    new string[DAQmxConversionHelpers.DAQmxTerminalCount].ToList();
 
                 string terminalId = methodCall.Terminals.
                     FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).
@@ -269,7 +269,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = this.MethodCall;
 
                 List<string> terminalListing =
-                    new string[16].ToList();
+                    new string[DAQmxConversionHelpers.DAQmxTerminalCount].ToList();
 
                 string terminalId = methodCall.Terminals.
                     FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).
@@ -320,7 +320,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = this.MethodCall;
 
                 List<string> terminalListing =
-                    new string[16].ToList();
+                    new string[DAQmxConversionHelpers.DAQmxTerminalCount].ToList();
 
                 string terminalId = methodCall.Terminals.
                     FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).

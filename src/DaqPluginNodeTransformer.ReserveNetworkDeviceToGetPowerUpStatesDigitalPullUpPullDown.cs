@@ -28,7 +28,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // GetTerminalIndex. A slot that is never assigned stays null, so those old
                 // terminals get no persisted name. Every index the helper returns for these points
                 // must be below 16.
-                string[] persistedNamesInVIHierarchyOrder = new string[16];
+                string[] persistedNamesInVIHierarchyOrder = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 // FirstOrDefault gives null when the new call has no terminal at the hotspot, and
                 // reading TerminalIdentifier then throws. The target call must therefore expose
                 // every hotspot used here. The session terminals keep the same position on both
@@ -82,7 +82,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 // parameters : 'new instance' io name, error io name
                 MethodCall assemblyMethodCall = MethodCall;
-                string[] persistedNamesInVIHierarchyOrder = new string[16];
+                string[] persistedNamesInVIHierarchyOrder = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 // The session terminal keeps the same hotspot on both nodes, so the old point and
                 // the new point are identical.
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; // ^ session new instance
@@ -120,7 +120,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 // parameters : 'new instance' io name, error io name
                 MethodCall assemblyMethodCall = MethodCall;
-                string[] persistedNamesInVIHierarchyOrder = new string[16];
+                string[] persistedNamesInVIHierarchyOrder = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; // ^ session new instance
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier; // session new instance ^
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier; // > error in
@@ -152,7 +152,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 // parameters : 'new instance' io name, error io name
                 MethodCall assemblyMethodCall = MethodCall;
-                string[] persistedNamesInVIHierarchyOrder = new string[16];
+                string[] persistedNamesInVIHierarchyOrder = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; // ^ session new instance
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier; // session new instance ^
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier; // > error in
@@ -185,7 +185,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 // parameters : 'new instance' io name, error io name
                 MethodCall assemblyMethodCall = MethodCall;
-                string[] persistedNamesInVIHierarchyOrder = new string[16];
+                string[] persistedNamesInVIHierarchyOrder = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; // ^ session new instance
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier; // session new instance ^
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier; // > error in
@@ -224,7 +224,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 // parameters : 'new instance' io name, error io name
                 MethodCall assemblyMethodCall = MethodCall;
-                string[] persistedNamesInVIHierarchyOrder = new string[16];
+                string[] persistedNamesInVIHierarchyOrder = new string[DAQmxConversionHelpers.DAQmxTerminalCount];
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; // ^ session new instance
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier; // session new instance ^
                 persistedNamesInVIHierarchyOrder[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = assemblyMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier; // > error in

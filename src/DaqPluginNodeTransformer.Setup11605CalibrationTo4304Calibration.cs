@@ -29,7 +29,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var customMethodCall = MethodCall;
 
                 // Build the handling pins.
-                List<string> terminals = new List<string>(Enumerable.Repeat(null as string, 16));
+                List<string> terminals = new List<string>(Enumerable.Repeat(null as string, DAQmxConversionHelpers.DAQmxTerminalCount));
                 // Slots left unassigned stay null; the list is pre-filled with 16 nulls so that
                 // any index GetTerminalIndex returns below 16 can be written directly. An index of
                 // 16 or more throws ArgumentOutOfRangeException. The left side is keyed by the old
@@ -94,7 +94,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // Build the handling pins.
-                List<string> terminals = new List<string>(Enumerable.Repeat(null as string, 16));
+                List<string> terminals = new List<string>(Enumerable.Repeat(null as string, DAQmxConversionHelpers.DAQmxTerminalCount));
                 // Each lookup needs the new call to expose a terminal whose hotspot equals the
                 // given point. If none matches, FirstOrDefault yields null and reading
                 // TerminalIdentifier throws NullReferenceException, which ends the configuration
@@ -148,7 +148,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // Build the handling pins.
-                List<string> terminals = new List<string>(Enumerable.Repeat(null as string, 16));
+                List<string> terminals = new List<string>(Enumerable.Repeat(null as string, DAQmxConversionHelpers.DAQmxTerminalCount));
                 // The top-left terminals stay aligned at (0, 5) and (50, 5). These are the only
                 // pairs on the left and right edges whose points match on both nodes.
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -206,7 +206,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // Build the handling pins.
-                List<string> terminals = new List<string>(Enumerable.Repeat(null as string, 16));
+                List<string> terminals = new List<string>(Enumerable.Repeat(null as string, DAQmxConversionHelpers.DAQmxTerminalCount));
                 // This layout combines a one-step left-column shift with the top-edge pair. Old
                 // (0, 45) gets new (0, 15) and old (0, 15) gets new (0, 25), while (15, 0) and
                 // (25, 0) map unchanged.
@@ -256,7 +256,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // Build the handling pins.
-                List<string> terminals = new List<string>(Enumerable.Repeat(null as string, 16));
+                List<string> terminals = new List<string>(Enumerable.Repeat(null as string, DAQmxConversionHelpers.DAQmxTerminalCount));
                 // The terminal layout here is identical to the 4302 node. Keep the two in step if
                 // either routine's connector pane changes.
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;

@@ -18,7 +18,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // connector position through GetTerminalIndex and holds the identifier of the new
                 // terminal it maps to. A slot that is never assigned stays null. An index outside
                 // 0 to 15 throws ArgumentOutOfRangeException.
-                var mapping = new System.Collections.Generic.List<string>(new string[16]);
+                var mapping = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when no terminal sits at this hotspot. Reading
                 // TerminalIdentifier then throws NullReferenceException, so every hotspot listed
                 // here must exist on the target subroutine's connector pane.
@@ -76,7 +76,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 NationalInstruments.SourceModel.MethodCall methodCall = MethodCall;
-                var mapping = new System.Collections.Generic.List<string>(new string[16]);
+                var mapping = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0f, 5f))).TerminalIdentifier;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 5f))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50f, 5f))).TerminalIdentifier;
@@ -122,7 +122,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 NationalInstruments.SourceModel.MethodCall methodCall = MethodCall;
-                var mapping = new System.Collections.Generic.List<string>(new string[16]);
+                var mapping = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0f, 5f))).TerminalIdentifier;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 5f))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50f, 5f))).TerminalIdentifier;
@@ -168,7 +168,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async System.Threading.Tasks.Task ConfigureMethodCallAsync()
             {
                 NationalInstruments.SourceModel.MethodCall methodCall = MethodCall;
-                var mapping = new System.Collections.Generic.List<string>(new string[16]);
+                var mapping = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 var terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0f, 5f))).TerminalIdentifier;
                 mapping[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0f, 5f))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50f, 5f))).TerminalIdentifier;

@@ -25,7 +25,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen slots, all null to begin with. GetTerminalIndex turns a new-call hotspot
                 // into a slot in this list, and any slot not assigned below stays null in the
                 // mapping.
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string currentTerminalName;
 
                 // Every lookup here reads TerminalIdentifier straight off FirstOrDefault, so the
@@ -79,7 +79,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // MethodCall is the node made by CreateMethodCall, so its terminals are the ones
                 // probed below.
                 MethodCall nodeToConvert = MethodCall;
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string currentTerminalName;
 
                 currentTerminalName = nodeToConvert.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;
@@ -124,7 +124,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall nodeToConvert = MethodCall;
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string currentTerminalName;
 
                 // Two terminals keep their positions: (0, 5) and (50, 5). The rest are remapped to
@@ -163,7 +163,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall nodeToConvert = MethodCall;
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string currentTerminalName;
 
                 currentTerminalName = nodeToConvert.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;
@@ -200,7 +200,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall nodeToConvert = MethodCall;
-                List<string> terminalNames = new List<string>(new string[16]);
+                List<string> terminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string currentTerminalName;
 
                 currentTerminalName = nodeToConvert.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;

@@ -27,7 +27,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen null slots are preallocated so entries can be written by index in any
                 // order. Slots that no line below assigns stay null. GetTerminalIndex must return
                 // a value from 0 to 15, or the indexer throws.
-                List<string> list = new List<string>(new string[16]);
+                List<string> list = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault returns null when no terminal sits at this hotspot. Reading
                 // TerminalIdentifier then throws a NullReferenceException, so the new node must
                 // expose a terminal at every point looked up in this method.
@@ -101,7 +101,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = this.MethodCall;
 
-                List<string> list = new List<string>(new string[16]);
+                List<string> list = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 list[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
@@ -164,7 +164,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // Only six slots are filled here. The top positions (15, 0) and (25, 0) used by
                 // the 9218 and 9219 resolutions are not mapped, so their slots stay null.
-                List<string> list = new List<string>(new string[16]);
+                List<string> list = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 list[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 
@@ -207,7 +207,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = this.MethodCall;
 
                 // Same six-slot layout as the 9242 resolution, with no top positions.
-                List<string> list = new List<string>(new string[16]);
+                List<string> list = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 list[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
 

@@ -39,7 +39,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // terminals at (0,5), (50,5), (0,15), (50,15), (0,25) and (0,35).
                 var methodCall = MethodCall;
                 //MethodCall->Inputs
-                string[] terminals = new string[16]; // length of terminal names
+                string[] terminals = new string[DAQmxConversionHelpers.DAQmxTerminalCount]; // length of terminal names
                 // N channels
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = MethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 // ind0
@@ -99,7 +99,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Each lookup throws if the call has no terminal at the hotspot it searches.
                 var methodCall = MethodCall;
                 //MethodCall->Inputs
-                string[] terminals = new string[16]; // length of terminal names
+                string[] terminals = new string[DAQmxConversionHelpers.DAQmxTerminalCount]; // length of terminal names
                 // N channels
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = MethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 // ind0
@@ -155,7 +155,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // TerminalIdentifier read throw.
                 var methodCall = MethodCall;
                 //MethodCall->Inputs
-                string[] terminals = new string[16]; // length of terminal names
+                string[] terminals = new string[DAQmxConversionHelpers.DAQmxTerminalCount]; // length of terminal names
                 // N channels
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = MethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 // ind0
@@ -211,7 +211,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // TerminalIdentifier read throw.
                 var methodCall = MethodCall;
                 //MethodCall->Inputs
-                string[] terminals = new string[16]; // length of terminal names
+                string[] terminals = new string[DAQmxConversionHelpers.DAQmxTerminalCount]; // length of terminal names
                 // N channels
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = MethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 // ind0
@@ -267,7 +267,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // TerminalIdentifier read throw.
                 var methodCall = MethodCall;
                 //MethodCall->Inputs
-                string[] terminals = new string[16]; // length of terminal names
+                string[] terminals = new string[DAQmxConversionHelpers.DAQmxTerminalCount]; // length of terminal names
                 // N channels
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = MethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 // ind0

@@ -34,7 +34,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen null slots, one per terminal index that GetTerminalIndex can return.
                 // Slots no old terminal fills stay null, and an index of 16 or more would throw
                 // ArgumentOutOfRangeException.
-                List<string> mappedTerminalNames = new List<string>(new string[16]);
+                List<string> mappedTerminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 //Index 1: input channel (open type)
                 var terminal1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f)));
@@ -107,7 +107,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // Same sixteen-slot layout as the other setup converters. Unfilled slots remain
                 // null.
-                List<string> mappedTerminalNames = new List<string>(new string[16]);
+                List<string> mappedTerminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 //Index 1: input channel (open type)
                 var terminal1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f)));
@@ -166,7 +166,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall mc = this.MethodCall;
 
-                List<string> mappedTerminalNames = new List<string>(new string[16]);
+                List<string> mappedTerminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 //Index 1: input channel (open type)
                 var terminal1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f)));
@@ -238,7 +238,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall mc = this.MethodCall;
 
-                List<string> mappedTerminalNames = new List<string>(new string[16]);
+                List<string> mappedTerminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 //Index 1: input channel (open type)
                 var terminal1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f)));
@@ -297,7 +297,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall mc = this.MethodCall;
 
-                List<string> mappedTerminalNames = new List<string>(new string[16]);
+                List<string> mappedTerminalNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 //Index 1: input channel (open type)
                 var terminal1 = mc.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0.0f, 5.0f)));

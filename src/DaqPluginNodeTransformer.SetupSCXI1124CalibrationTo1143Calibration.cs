@@ -29,7 +29,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Slots with no assignment below stay null. The list is passed to
                 // PersistedNameTerminalMapper as it is, so its indices must stay aligned with
                 // connector positions.
-                var sourceToOldPortMap = new System.Collections.Generic.List<string>(new string[16]);
+                var sourceToOldPortMap = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 /* <#0> Analog Input */ sourceToOldPortMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = (methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)))).TerminalIdentifier;
                 /* <#1> Analog Input */ sourceToOldPortMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = (methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5)))).TerminalIdentifier;
@@ -86,7 +86,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // Same sixteen-slot layout as the other converters. Only six slots are filled
                 // here, and the rest stay null.
-                var sourceToOldPortMap = new System.Collections.Generic.List<string>(new string[16]);
+                var sourceToOldPortMap = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 /* <#0> Analog Input */ sourceToOldPortMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = (methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)))).TerminalIdentifier;
                 /* <#1> Analog Input */ sourceToOldPortMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = (methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5)))).TerminalIdentifier;
@@ -137,7 +137,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
 
                 // Sixteen slots indexed by connector position. Slots left unassigned stay null.
-                var sourceToOldPortMap = new System.Collections.Generic.List<string>(new string[16]);
+                var sourceToOldPortMap = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 /* <#0> Analog Input */ sourceToOldPortMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = (methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)))).TerminalIdentifier;
                 /* <#1> Analog Input */ sourceToOldPortMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = (methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5)))).TerminalIdentifier;
@@ -187,7 +187,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
 
                 // Sixteen slots indexed by connector position. Slots left unassigned stay null.
-                var sourceToOldPortMap = new System.Collections.Generic.List<string>(new string[16]);
+                var sourceToOldPortMap = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 /* <#0> Analog Input */ sourceToOldPortMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = (methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)))).TerminalIdentifier;
                 /* <#1> Analog Input */ sourceToOldPortMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = (methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5)))).TerminalIdentifier;
@@ -237,7 +237,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
 
                 // Sixteen slots indexed by connector position. Slots left unassigned stay null.
-                var sourceToOldPortMap = new System.Collections.Generic.List<string>(new string[16]);
+                var sourceToOldPortMap = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 /* <#0> Analog Input */ sourceToOldPortMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = (methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)))).TerminalIdentifier;
                 /* <#1> Analog Input */ sourceToOldPortMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = (methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5)))).TerminalIdentifier;

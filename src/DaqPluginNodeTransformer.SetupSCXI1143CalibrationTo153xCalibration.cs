@@ -35,7 +35,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // layout.
                 var newNode = MethodCall;
                 // Create new client node terminal list by creating new node terminal mapping
-                var terminalList = new List<string>(new string[16]);
+                var terminalList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Each hotspot must exist on the new node. FirstOrDefault gives null when none
                 // matches, and reading TerminalIdentifier from null throws NullReferenceException,
@@ -111,7 +111,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // terminals are already present.
                 var newNode = MethodCall;
                 // Create new client node terminal list by creating new node terminal mapping
-                var terminalList = new List<string>(new string[16]);
+                var terminalList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminal = newNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;// AI 0 
                 terminalList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal;
@@ -171,7 +171,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // terminals are already present.
                 var newNode = MethodCall;
                 // Create new client node terminal list by creating new node terminal mapping
-                var terminalList = new List<string>(new string[16]);
+                var terminalList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminal = newNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;// AI 0 
                 terminalList[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal;
@@ -231,7 +231,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // terminals are already present.
                 var newNode = MethodCall;
                 // Create new client node terminal list by creating new node terminal mapping
-                var terminalList = new List<string>(new string[16]);
+                var terminalList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
 
                 var terminal = newNode.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;// SC
@@ -293,7 +293,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // terminals are already present.
                 var newNode = MethodCall;
                 // Create new client node terminal list by creating new node terminal mapping
-                var terminalList = new List<string>(new string[16]);
+                var terminalList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // This mapping is the same as for the 1520 node without the (0, 35) terminal, so
                 // the old (0, 25) slot stays null.

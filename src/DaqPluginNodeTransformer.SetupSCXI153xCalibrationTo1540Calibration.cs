@@ -29,7 +29,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
                 // Sixteen slots, one per terminal index; slots not assigned below stay null and
                 // are left unmapped.
-                var strList = new List<string>(new string[16]);
+                var strList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at this hotspot, and reading
                 // TerminalIdentifier then throws, so the target must expose every hotspot listed
@@ -86,7 +86,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = MethodCall;
                 // Sixteen slots, one per terminal index; unassigned slots stay null.
-                var strList = new List<string>(new string[16]);
+                var strList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Each listed hotspot must exist on the new call, or the null from FirstOrDefault
                 // throws on TerminalIdentifier.

@@ -21,7 +21,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				MethodCall methodCall = MethodCall;
 				// Sixteen slots, one per old terminal index; slots left null stand for old
 				// terminals with no counterpart on the new call.
-				List<string> persistedTerminalMapping = new List<string>(new string[16]);
+				List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// FirstOrDefault returns null when no terminal sits at this hotspot, and reading
 				// TerminalIdentifier then throws, so every hotspot used here must exist on the
 				// target function.
@@ -74,7 +74,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methodCall = MethodCall;
-				List<string> persistedTerminalMapping = new List<string>(new string[16]);
+				List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// Only the top and second rows are mapped; the second row pulls from the old
 				// (0,45) and (50,45) positions as in the other start trigger converters.
 				var t0 = MethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -110,7 +110,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methodCall = MethodCall;
-				List<string> persistedTerminalMapping = new List<string>(new string[16]);
+				List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				var t0 = MethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = t0;
 				var t1 = MethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
@@ -157,7 +157,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methodCall = MethodCall;
-				List<string> persistedTerminalMapping = new List<string>(new string[16]);
+				List<string> persistedTerminalMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				var t0 = MethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
 				persistedTerminalMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = t0;
 				var t1 = MethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;

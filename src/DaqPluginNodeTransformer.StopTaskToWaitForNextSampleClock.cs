@@ -35,7 +35,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall gviMethodCall = MethodCall;
                 // Sixteen slots, one per possible legacy terminal position; slots left null mean
                 // the legacy node had no terminal there for this mapper to carry over.
-                List<string> persistentTerminalData = new List<string>(new string[16]);
+                List<string> persistentTerminalData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at this hotspot, and reading
                 // TerminalIdentifier then throws, so the target subroutine must expose a terminal
@@ -79,7 +79,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall gviMethodCall = MethodCall;
-                List<string> persistentTerminalData = new List<string>(new string[16]);
+                List<string> persistentTerminalData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string taskHandleIdentifier = gviMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f)))
                                 .TerminalIdentifier;
@@ -126,7 +126,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall gviMethodCall = MethodCall;
-                List<string> persistentTerminalData = new List<string>(new string[16]);
+                List<string> persistentTerminalData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string taskHandleIdentifier = gviMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f)))
                                 .TerminalIdentifier;
@@ -181,7 +181,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall gviMethodCall = MethodCall;
-                List<string> persistentTerminalData = new List<string>(new string[16]);
+                List<string> persistentTerminalData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string taskHandleIdentifier = gviMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f)))
                                 .TerminalIdentifier;
@@ -225,7 +225,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall gviMethodCall = MethodCall;
-                List<string> persistentTerminalData = new List<string>(new string[16]);
+                List<string> persistentTerminalData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string taskHandleIdentifier = gviMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f)))
                                 .TerminalIdentifier;
@@ -266,7 +266,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall gviMethodCall = MethodCall;
-                List<string> persistentTerminalData = new List<string>(new string[16]);
+                List<string> persistentTerminalData = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string taskHandleIdentifier = gviMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f)))
                                 .TerminalIdentifier;

@@ -44,7 +44,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = MethodCall;
                 // The list holds 16 null entries so it can be filled by index in any order. Any
                 // slot no line assigns stays null in the list given to the mapper.
-                var terminalNames = new System.Collections.Generic.List<string>(new string[16]);
+                var terminalNames = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // If the new call has no terminal at the searched point, FirstOrDefault returns
                 // null and reading TerminalIdentifier throws. Every point searched here must
                 // therefore match a terminal on the routine named in CreateMethodCall.
@@ -86,7 +86,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall methodCall = MethodCall;
                 // This list has 16 entries, the same as the other timing converters.
-                var terminalNames = new System.Collections.Generic.List<string>(new string[16]);
+                var terminalNames = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier;
@@ -118,7 +118,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var terminalNames = new System.Collections.Generic.List<string>(new string[16]);
+                var terminalNames = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 // Left-edge terminals shift down one step here: old (0, 45) takes the new terminal
@@ -156,7 +156,7 @@ namespace NationalInstruments.DAQmx.Conversion
             public override async Task ConfigureMethodCallAsync()
             {
                 MethodCall methodCall = MethodCall;
-                var terminalNames = new System.Collections.Generic.List<string>(new string[16]);
+                var terminalNames = new System.Collections.Generic.List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 5))] = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier;
                 // This mapping matches the pipelined sample clock node point for point. If the

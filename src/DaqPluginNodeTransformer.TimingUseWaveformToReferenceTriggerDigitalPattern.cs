@@ -30,7 +30,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // block, and each value is the identifier of the new call's terminal that takes
                 // over that connection. Slots left null are not filled here. GetTerminalIndex must
                 // return a value below 16 for every point used, or the indexer throws.
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Precondition for every assignment below: the new call must expose a terminal at
                 // the looked-up hotspot. FirstOrDefault returns null otherwise, and reading
                 // TerminalIdentifier then throws, so changing the target call's layout breaks
@@ -99,7 +99,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = this.MethodCall;
 
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f)))
                         .TerminalIdentifier;
@@ -165,7 +165,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = this.MethodCall;
 
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f)))
                         .TerminalIdentifier;
@@ -224,7 +224,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = this.MethodCall;
 
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 terminals[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] =
                     methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 5f)))
                         .TerminalIdentifier;

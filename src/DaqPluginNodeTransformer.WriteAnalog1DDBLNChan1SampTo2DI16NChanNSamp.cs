@@ -30,7 +30,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen null slots, one per old terminal position. Slots that are never assigned
                 // below stay null in the mapping. GetTerminalIndex must return 0 to 15 for every
                 // point used here, or the indexer throws ArgumentOutOfRangeException.
-                var terminalMappingList = new List<string>(new string[16]);
+                var terminalMappingList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // The hotspot is looked up on the new node's terminals, and the result is stored
                 // at the slot of the old position. If no terminal has this hotspot, FirstOrDefault
                 // yields null and reading TerminalIdentifier throws NullReferenceException.
@@ -146,7 +146,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // One slot per old terminal position, as in the 1D DBL converter. Unassigned slots
                 // stay null, and indices outside 0 to 15 throw.
-                var terminalMappingList = new List<string>(new string[16]);
+                var terminalMappingList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Each lookup needs the hotspot to exist on the new node, or dereferencing the
                 // null FirstOrDefault result throws.
                 string lastTerminalMapped = methodCall.Terminals.FirstOrDefault
@@ -248,7 +248,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // The same 16-slot layout and the same rules apply: null for unused slots, and
                 // indices must stay in the range 0 to 15.
-                var terminalMappingList = new List<string>(new string[16]);
+                var terminalMappingList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string lastTerminalMapped = methodCall.Terminals.FirstOrDefault
                     (t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMappingList[DAQmxConversionHelpers.
@@ -346,7 +346,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // The same 16-slot layout is used. Unassigned slots stay null, and a missing
                 // hotspot throws on TerminalIdentifier.
-                var terminalMappingList = new List<string>(new string[16]);
+                var terminalMappingList = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 string lastTerminalMapped = methodCall.Terminals.FirstOrDefault
                     (t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalMappingList[DAQmxConversionHelpers.

@@ -27,7 +27,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var moccall = this.MethodCall;
                 // Sixteen null slots, indexed by GetTerminalIndex of a hotspot. Slots that no step
                 // fills stay null, and an index of 16 or more would throw on assignment.
-                List<string> terminals = new List<string>(new string[16]);
+                List<string> terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 
                 // FirstOrDefault returns null when no terminal sits at this hotspot, and the next
@@ -102,7 +102,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var moccall = this.MethodCall;
                 // Sixteen null slots filled by hotspot index. Any slot that is not assigned stays
                 // null when it is passed to the mapper.
-                List<string> terminals = new List<string>(new string[16]);
+                List<string> terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 
                 // This throws if no terminal sits at (0,5), because FirstOrDefault gives null and
@@ -167,7 +167,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var moccall = this.MethodCall;
                 // One slot per GetTerminalIndex result, sixteen in all. Unassigned slots stay
                 // null.
-                List<string> terminals = new List<string>(new string[16]);
+                List<string> terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 
                 // This needs a terminal at (0,5); without one, the null result is dereferenced on
@@ -230,7 +230,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var moccall = this.MethodCall;
                 // Sixteen null slots indexed by hotspot, as in the 2D variants.
-                List<string> terminals = new List<string>(new string[16]);
+                List<string> terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 
                 
                 // Every one of the eight hotspots has to be present on the new call, or the

@@ -35,7 +35,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // through the indexer in any order. GetTerminalIndex must return 0 to 15 for every
                 // point used here, or the indexer throws ArgumentOutOfRangeException. Slots that
                 // are never assigned stay null.
-                List<string> persistedNames = new List<string>(new string[16]);
+                List<string> persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // FirstOrDefault yields null when the target has no terminal at this hotspot. The
                 // TerminalIdentifier read on the next line then throws NullReferenceException, so
                 // the target routine must expose a terminal at every point searched here.
@@ -105,7 +105,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = this.MethodCall;
                 // There are 16 null slots, and each point passed to GetTerminalIndex must map
                 // inside 0 to 15.
-                List<string> persistedNames = new List<string>(new string[16]);
+                List<string> persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // A missing terminal at any searched hotspot makes the following
                 // TerminalIdentifier read throw.
                 Terminal terminal = ((Wireable)(methodCall)).Terminals.Where((t) => { return (t).Hotspot.Equals(new SMPoint(0, 5)); }).FirstOrDefault();
@@ -160,7 +160,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 #region Manual terminal mapping
                 MethodCall methodCall = this.MethodCall;
                 // The 16 slots start as null, and the indices come from GetTerminalIndex.
-                List<string> persistedNames = new List<string>(new string[16]);
+                List<string> persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Each search expects exactly one matching terminal. If more than one matches,
                 // FirstOrDefault takes the first, and if none matches it returns null.
                 Terminal terminal = ((Wireable)(methodCall)).Terminals.Where((t) => { return (t).Hotspot.Equals(new SMPoint(0, 5)); }).FirstOrDefault();
@@ -216,7 +216,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = this.MethodCall;
                 // The 16 slots start as null. Every GetTerminalIndex result below must fall inside
                 // 0 to 15.
-                List<string> persistedNames = new List<string>(new string[16]);
+                List<string> persistedNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 Terminal terminal = ((Wireable)(methodCall)).Terminals.Where((t) => { return (t).Hotspot.Equals(new SMPoint(0, 5)); }).FirstOrDefault();
                 persistedNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminal.TerminalIdentifier;
                 terminal = ((Wireable)(methodCall)).Terminals.Where((t) => { return (t).Hotspot.Equals(new SMPoint(50, 5)); }).FirstOrDefault();

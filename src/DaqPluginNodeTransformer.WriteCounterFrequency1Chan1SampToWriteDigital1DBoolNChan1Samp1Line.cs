@@ -27,7 +27,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // Sixteen slots, all null at first. Each slot is filled at the index
                 // GetTerminalIndex returns for a new-style hotspot, and any slot not assigned
                 // below stays null.
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Each lookup needs a terminal at exactly that hotspot on the call. If none
                 // matches, FirstOrDefault returns null and reading TerminalIdentifier throws a
@@ -101,7 +101,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // Sixteen slots start as null, and only the nine assigned below receive names.
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // A terminal must exist at each looked-up hotspot; otherwise dereferencing the
                 // FirstOrDefault result throws.
@@ -165,7 +165,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = MethodCall;
 
                 // Slots not assigned below remain null.
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Every hotspot looked up must exist on the call, or the TerminalIdentifier access
                 // throws.
@@ -229,7 +229,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // Eight slots are filled here. The slot for (0, 15) is never assigned, so it stays
                 // null.
-                var terminals = new List<string>(new string[16]);
+                var terminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // Each looked-up hotspot must be present on the call, or the dereference throws.
                 var persistedName = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;

@@ -29,7 +29,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // GetTerminalIndex. All sixteen start as null, and any slot not filled below stays
                 // null in the mapper. GetTerminalIndex must return 0 to 15 for every point used
                 // here, or the assignment throws ArgumentOutOfRangeException.
-                List<string> persistedNamesByIndex = new List<string>(new string[16]);
+                List<string> persistedNamesByIndex = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // The new call must have a terminal at each looked-up hotspot. Otherwise
                 // FirstOrDefault returns null and reading TerminalIdentifier throws
@@ -124,7 +124,7 @@ namespace NationalInstruments.DAQmx.Conversion
 
                 // There are sixteen slots indexed by old terminal position. Positions that are not
                 // mapped stay null.
-                List<string> persistedNamesByIndex = new List<string>(new string[16]);
+                List<string> persistedNamesByIndex = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 persistedNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     newNode.Terminals
@@ -195,7 +195,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall newNode = MethodCall;
 
-                List<string> persistedNamesByIndex = new List<string>(new string[16]);
+                List<string> persistedNamesByIndex = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 persistedNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     newNode.Terminals
@@ -269,7 +269,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall newNode = MethodCall;
 
-                List<string> persistedNamesByIndex = new List<string>(new string[16]);
+                List<string> persistedNamesByIndex = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 persistedNamesByIndex[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] =
                     newNode.Terminals

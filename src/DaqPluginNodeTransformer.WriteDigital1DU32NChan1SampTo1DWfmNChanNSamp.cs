@@ -29,7 +29,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // There are sixteen slots, one per possible old-node position. Slots that are
                 // never assigned stay null, and old terminals in those slots get no new terminal
                 // to carry their wires.
-                List<string> terminalIdentifiers = new List<string>(new string[16]);
+                List<string> terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no new terminal sits at this hotspot, and
                 // reading TerminalIdentifier then throws. Every hotspot looked up here must exist
@@ -110,7 +110,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 MethodCall methodCall = this.MethodCall;
 
                 // Unassigned slots stay null and take no wires over.
-                List<string> terminalIdentifiers = new List<string>(new string[16]);
+                List<string> terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
@@ -170,7 +170,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall methodCall = this.MethodCall;
 
-                List<string> terminalIdentifiers = new List<string>(new string[16]);
+                List<string> terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;
@@ -230,7 +230,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 MethodCall methodCall = this.MethodCall;
 
-                List<string> terminalIdentifiers = new List<string>(new string[16]);
+                List<string> terminalIdentifiers = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
                 terminalIdentifiers[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = terminalIdentifier;

@@ -25,7 +25,7 @@ namespace NationalInstruments.DAQmx.Conversion
 				// Sixteen slots, all starting as null. Slots that no pair below fills stay null,
 				// so GetTerminalIndex must return 0 to 15 for every point used here, or the
 				// indexer throws ArgumentOutOfRangeException.
-				List<string> newMapping = new List<string>(new string[16]);
+				List<string> newMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				// A terminal must exist at this hotspot on the new call. FirstOrDefault gives null
 				// when none matches, and reading TerminalIdentifier from it would then throw.
 				string terminalIdentifier = methCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
@@ -85,7 +85,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methCall = MethodCall;
-				List<string> newMapping = new List<string>(new string[16]);
+				List<string> newMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				string terminalIdentifier = methCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				newMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 				terminalIdentifier = methCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
@@ -133,7 +133,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methCall = MethodCall;
-				List<string> newMapping = new List<string>(new string[16]);
+				List<string> newMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				string terminalIdentifier = methCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				newMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 				terminalIdentifier = methCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;
@@ -177,7 +177,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			public override async Task ConfigureMethodCallAsync()
 			{
 				MethodCall methCall = MethodCall;
-				List<string> newMapping = new List<string>(new string[16]);
+				List<string> newMapping = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 				string terminalIdentifier = methCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(0f, 5f))).TerminalIdentifier;
 				newMapping[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier;
 				terminalIdentifier = methCall.Terminals.FirstOrDefault((WireableTerminal t) => t.Hotspot.Equals(new SMPoint(50f, 5f))).TerminalIdentifier;

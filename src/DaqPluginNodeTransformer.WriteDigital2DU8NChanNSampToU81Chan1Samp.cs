@@ -40,7 +40,7 @@ namespace NationalInstruments.DAQmx.Conversion
              // without Add. Any slot not written below stays null. Every index from
              // GetTerminalIndex must be below 16, or the assignment throws
              // ArgumentOutOfRangeException.
-             var convertedTerminalMap = new List<string>(new string[16]) ;
+             var convertedTerminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]) ;
             // FirstOrDefault returns null when no terminal sits at this exact hotspot. Reading
             // TerminalIdentifier on the next line then throws NullReferenceException, so the old
             // node is expected to have a terminal at each of these eight points.
@@ -121,7 +121,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			// Same remapping as the 2D U8 resolution: (0, 15) goes to (0, 45), (50, 15) to (50,
 			// 45), and (0, 45) to (0, 35), while the other five points keep their position.
 			var oldMethodCall = MethodCall;
-			var convertedTerminalMap = new List<string>(new string[16]) ;
+			var convertedTerminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]) ;
             // A missing terminal at any of these hotspots makes the dereference below throw rather
             // than skip the entry.
             var convertedTerm = oldMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
@@ -188,7 +188,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			// The terminal layout matches the Bool 1Line 1Point resolution, including the three
 			// shifted positions.
 			var oldMethodCall = MethodCall;
-			var convertedTerminalMap = new List<string>(new string[16]) ;
+			var convertedTerminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]) ;
             var convertedTerm = oldMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
             convertedTerminalMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = convertedTerm.TerminalIdentifier;
             
@@ -254,7 +254,7 @@ namespace NationalInstruments.DAQmx.Conversion
 			// The mapping is the same as in the U16 resolution. Each of the eight hotspots must
 			// exist on the old node.
 			var oldMethodCall = MethodCall;
-			var convertedTerminalMap = new List<string>(new string[16]) ;
+			var convertedTerminalMap = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]) ;
             var convertedTerm = oldMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5)));
             convertedTerminalMap[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 5))] = convertedTerm.TerminalIdentifier;
             

@@ -25,7 +25,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // This makes sixteen null entries, one slot per old connection position. Slots
                 // that are never assigned stay null, so that old position has no new terminal to
                 // map to.
-                var wireableTerminals = new List<string>(new string[16]);
+                var wireableTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 // FirstOrDefault returns null when no terminal sits at this hotspot, and reading
                 // TerminalIdentifier then throws NullReferenceException. Each hotspot listed must
@@ -107,7 +107,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var newMethodCall = MethodCall;
 
-                var wireableTerminals = new List<string>(new string[16]);
+                var wireableTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminal = newMethodCall.Terminals.FirstOrDefault(
                     t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -176,7 +176,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var newMethodCall = MethodCall;
 
-                var wireableTerminals = new List<string>(new string[16]);
+                var wireableTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminal = newMethodCall.Terminals.FirstOrDefault(
                     t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;
@@ -236,7 +236,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var newMethodCall = MethodCall;
 
-                var wireableTerminals = new List<string>(new string[16]);
+                var wireableTerminals = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
 
                 var terminal = newMethodCall.Terminals.FirstOrDefault(
                     t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier;

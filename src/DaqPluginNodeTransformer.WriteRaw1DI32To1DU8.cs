@@ -42,7 +42,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // null at first. Any slot that no step below fills stays null and is passed on as
                 // null. The index from GetTerminalIndex must fall in 0 to 15, or the assignment
                 // throws.
-                var terminalMapper = new List<string>(16) { null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
+                var terminalMapper = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount) { null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
 
                 // Each step looks up the terminal of the created call at a fixed position and
                 // stores its identifier in the slot for a position. If no terminal sits at that
@@ -118,7 +118,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = this.MethodCall;
                 // The slot layout and position steps match the I32 resolution exactly. If one
                 // resolution changes, the others should be kept in step.
-                var terminalMapper = new List<string>(16) { null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
+                var terminalMapper = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount) { null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapper[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50, 5))).TerminalIdentifier;
@@ -181,7 +181,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 var methodCall = this.MethodCall;
                 // Same sixteen-slot layout as the other resolutions. Slots that are not filled
                 // stay null.
-                var terminalMapper = new List<string>(16) { null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
+                var terminalMapper = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount) { null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapper[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50, 5))).TerminalIdentifier;
@@ -242,7 +242,7 @@ namespace NationalInstruments.DAQmx.Conversion
             {
                 var methodCall = this.MethodCall;
                 // Same sixteen-slot layout as the other resolutions.
-                var terminalMapper = new List<string>(16) { null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
+                var terminalMapper = new List<string>(DAQmxConversionHelpers.DAQmxTerminalCount) { null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
                 string terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(0, 5))).TerminalIdentifier;
                 terminalMapper[DAQmxConversionHelpers.GetTerminalIndex(new NationalInstruments.Core.SMPoint(0, 5))] = terminalIdentifier;
                 terminalIdentifier = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new NationalInstruments.Core.SMPoint(50, 5))).TerminalIdentifier;

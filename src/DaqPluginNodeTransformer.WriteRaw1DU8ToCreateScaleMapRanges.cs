@@ -34,7 +34,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // with the identifier found at a hotspot on that call.
                 var theMethodCall = MethodCall;
                 // The 16 postion map.
-                var newNames = new List<string>(new string[16]);
+                var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // Each line reads the identifier at one hotspot and stores it at the index
                 // GetTerminalIndex gives for another point. The two points differ on some lines,
                 // which moves a terminal, so both must be changed together. If no terminal sits at
@@ -89,7 +89,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // terminals.
                 var theMethodCall = MethodCall;
                 // The 16 postion map.
-                var newNames = new List<string>(new string[16]);
+                var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // The inputs and outputs move from rows 5 and 15 to rows 15 and 45. Left and right
                 // sides are kept, x = 0 and x = 50.
                 newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = theMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; // task/channel
@@ -129,7 +129,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // rows 15 and 45.
                 var theMethodCall = MethodCall;
                 // The 16 postion map.
-                var newNames = new List<string>(new string[16]);
+                var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 // The name input keeps the left side and moves down one row, from y = 5 to y = 15.
                 newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = theMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; // scale name
                 newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = theMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier; // scale name out
@@ -168,7 +168,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // positions.
                 var theMethodCall = MethodCall;
                 // The 16 postion map.
-                var newNames = new List<string>(new string[16]);
+                var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 15))] = theMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 5))).TerminalIdentifier; // scale name
                 newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = theMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier; // scale name out
                 // The rows shift down on both sides: 5 to 15, 15 to 45, 35 to 25, 45 to 35.
@@ -214,7 +214,7 @@ namespace NationalInstruments.DAQmx.Conversion
                 // moves to (50, 15), and (0, 15) moves to (0, 45).
                 var theMethodCall = MethodCall;
                 // The 16 postion map.
-                var newNames = new List<string>(new string[16]);
+                var newNames = new List<string>(new string[DAQmxConversionHelpers.DAQmxTerminalCount]);
                 newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 15))] = theMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 5))).TerminalIdentifier; // error out
                 newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0, 45))] = theMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0, 15))).TerminalIdentifier; // scale name
                 newNames[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50, 45))] = theMethodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50, 15))).TerminalIdentifier; // scale name out
