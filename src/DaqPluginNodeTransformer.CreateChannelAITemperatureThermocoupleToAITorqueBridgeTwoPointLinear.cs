@@ -13,7 +13,6 @@ using NationalInstruments.Core;
 using NationalInstruments.MocCommon.SourceModel;
 using System.Threading.Tasks;
 using NationalInstruments.MocCommon;
-using Taskl = System.Threading.Tasks;
 using System.Drawing.Imaging;
 #endregion
 
