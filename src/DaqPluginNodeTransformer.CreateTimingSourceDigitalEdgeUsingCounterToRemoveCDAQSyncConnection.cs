@@ -36,29 +36,29 @@ namespace NationalInstruments.DAQmx.Conversion
                 // equality. If the called routine's connector pane changes, FirstOrDefault returns
                 // null and the cast-then-TerminalIdentifier throws NullReferenceException instead
                 // of skipping the terminal.
-                var node2 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
+                var terminalIdentifier0_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
                 // Key orientation: the index comes from the old node's position and the value is
                 // the new terminal's identifier. Here old (0,45) feeds new (0,15), so the old
                 // bottom-left input is taken by the new top-left one.
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = node2;
-                var node3 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = node3;
-                var node4 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier0_15;
+                var terminalIdentifier50_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier50_15;
+                var terminalIdentifier0_25 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
                 // Left-side inputs move up one row between the layouts: old (0,15), (0,25), (0,35)
                 // become new (0,25), (0,35), (0,45). Side (15,0) and (15,50) keep their positions.
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = node4;
-                var node5 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = node5;
-                var node6 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 45f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = node6;
-                var node7 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15f, 0f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15f, 0f))] = node7;
-                var node8 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15f, 50f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15f, 50f))] = node8;
-                var node9 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 25f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = terminalIdentifier0_25;
+                var terminalIdentifier0_35 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier0_35;
+                var terminalIdentifier0_45 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 45f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier0_45;
+                var terminalIdentifier15_0 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15f, 0f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15f, 0f))] = terminalIdentifier15_0;
+                var terminalIdentifier15_50 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15f, 50f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15f, 50f))] = terminalIdentifier15_50;
+                var terminalIdentifier50_25 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 25f))).TerminalIdentifier;
                 // Old right (50,15) becomes new (50,25). The right row 15 of the new node already
                 // holds the pass-through from old (50,45), so these two must not be swapped.
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 15f))] = node9;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 15f))] = terminalIdentifier50_25;
                 // Must run after every slot is filled, because the list is handed to the mapper as
                 // it stands when this call is made.
                 this.Context.TerminalMapping.CreateTerminalMappingForNode(this.InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalMappings));
@@ -88,24 +88,24 @@ namespace NationalInstruments.DAQmx.Conversion
                 {
                     null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null
                 };
-                var node2 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = node2;
-                var node3 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = node3;
-                var node4 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = node4;
-                var node5 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
+                var terminalIdentifier0_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier0_15;
+                var terminalIdentifier50_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier50_15;
+                var terminalIdentifier0_25 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = terminalIdentifier0_25;
+                var terminalIdentifier0_35 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
                 // As with the left-side shift used elsewhere in this file, old (0,25) moves to
                 // new (0,35) and old (0,35) moves to new (0,45).
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = node5;
-                var node8 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 45f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = node8;
-                var node6 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15f, 0f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15f, 0f))] = node6;
-                var node7 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 25f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier0_35;
+                var terminalIdentifier0_45 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 45f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier0_45;
+                var terminalIdentifier15_0 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(15f, 0f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(15f, 0f))] = terminalIdentifier15_0;
+                var terminalIdentifier50_25 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 25f))).TerminalIdentifier;
                 // Old (50,15) moves to new (50,25), as in the digital-edge converter, so
                 // right-side outputs shift down one row.
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 15f))] = node7;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 15f))] = terminalIdentifier50_25;
                 this.Context.TerminalMapping.CreateTerminalMappingForNode(this.InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalMappings));
             }
         }
@@ -133,18 +133,18 @@ namespace NationalInstruments.DAQmx.Conversion
                 };
                 // The same top-left/top-right pair (0,45)->(0,15) and (50,45)->(50,15) opens every
                 // converter in this file. It appears to be the pass-through pair of the new node.
-                var node2 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = node2;
-                var node3 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = node3;
-                var node4 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = node4;
-                var node5 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = node5;
-                var node6 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 45f))).TerminalIdentifier;
+                var terminalIdentifier0_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier0_15;
+                var terminalIdentifier50_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier50_15;
+                var terminalIdentifier0_25 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = terminalIdentifier0_25;
+                var terminalIdentifier0_35 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier0_35;
+                var terminalIdentifier0_45 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 45f))).TerminalIdentifier;
                 // Old (0,35) is the last left input mapped. Any further old positions stay null in
                 // the mapper.
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = node6;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 35f))] = terminalIdentifier0_45;
                 this.Context.TerminalMapping.CreateTerminalMappingForNode(this.InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalMappings));
             }
         }
@@ -170,14 +170,14 @@ namespace NationalInstruments.DAQmx.Conversion
                 {
                     null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null
                 };
-                var node2 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = node2;
-                var node3 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = node3;
-                var node4 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = node4;
-                var node5 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = node5;
+                var terminalIdentifier0_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier0_15;
+                var terminalIdentifier50_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier50_15;
+                var terminalIdentifier0_25 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 15f))] = terminalIdentifier0_25;
+                var terminalIdentifier0_35 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 35f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier0_35;
                 this.Context.TerminalMapping.CreateTerminalMappingForNode(this.InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalMappings));
             }
         }
@@ -203,14 +203,14 @@ namespace NationalInstruments.DAQmx.Conversion
                 {
                     null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null
                 };
-                var node2 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = node2;
-                var node3 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = node3;
-                var node4 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
+                var terminalIdentifier0_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier0_15;
+                var terminalIdentifier50_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier50_15;
+                var terminalIdentifier0_25 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
                 // No row shift here, unlike connect/disconnect. Old (0,25) maps directly to new
                 // (0,25).
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = node4;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 25f))] = terminalIdentifier0_25;
                 this.Context.TerminalMapping.CreateTerminalMappingForNode(this.InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalMappings));
             }
         }
@@ -236,15 +236,15 @@ namespace NationalInstruments.DAQmx.Conversion
                 {
                     null,null,null,null,null,null,null,null,null,null,null,null,null,null,null,null
                 };
-                var node2 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = node2;
-                var node3 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = node3;
-                var node4 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
+                var terminalIdentifier0_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 45f))] = terminalIdentifier0_15;
+                var terminalIdentifier50_15 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(50f, 15f))).TerminalIdentifier;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(50f, 45f))] = terminalIdentifier50_15;
+                var terminalIdentifier0_25 = methodCall.Terminals.FirstOrDefault(t => t.Hotspot.Equals(new SMPoint(0f, 25f))).TerminalIdentifier;
                 // Index row 5 lies above the row-15 terminals, so GetTerminalIndex must accept it.
                 // A position outside its range would make the list indexer throw
                 // ArgumentOutOfRangeException.
-                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = node4;
+                terminalMappings[DAQmxConversionHelpers.GetTerminalIndex(new SMPoint(0f, 5f))] = terminalIdentifier0_25;
                 this.Context.TerminalMapping.CreateTerminalMappingForNode(this.InstrumentUse, methodCall, new PersistedNameTerminalMapper(terminalMappings));
             }
         }
